@@ -1,0 +1,9 @@
+/// <summary>
+/// Stages of the bug report flow. Idle is the default value.
+/// </summary>
+public enum BugReportingState {
+	Idle,
+	CreatingBugReport,
+	ShowingForm,
+	SubmittingForm
+}

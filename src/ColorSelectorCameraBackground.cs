@@ -1,0 +1,27 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Recolours the main camera background, whichever object this sits on.
+/// </summary>
+public class ColorSelectorCameraBackground : MonoBehaviour {
+
+    public string key;
+
+    // Use this for initialization
+    IEnumerator Start() {
+        // Waits at most one frame for the palette.
+        if (!ColorManager.Instance.IsReady) {
+            yield return null;
+        }
+        ColorManager.Instance.changeColor += ChangeColor;
+        ChangeColor();
+    }
+
+    void ChangeColor() {
+        Color temp = ColorManager.Instance.GetColor(key);
+        Camera.main.backgroundColor = temp;
+    }
+
+}

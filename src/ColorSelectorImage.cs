@@ -1,0 +1,37 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Recolours the Image on this object; requires an Image component.
+/// </summary>
+public class ColorSelectorImage : MonoBehaviour {
+
+    public string key;
+    public bool maintainAlpha = false;
+
+    // Use this for initialization
+    IEnumerator Start() {
+        if (!ColorManager.Instance.IsReady) {
+            yield return null;
+        }
+        ColorManager.Instance.changeColor += ChangeColor;
+        ChangeColor();
+    }
+
+    void ChangeColor() {
+        Image sprite = GetComponent<Image>();
+        Color temp = Color.magenta;
+        // With maintainAlpha the Image's current transparency is kept and only RGB comes from the
+        // palette.
+        if (maintainAlpha) {
+            temp = ColorManager.Instance.GetColor(key);
+            temp.a = sprite.color.a;
+        } else {
+            temp = ColorManager.Instance.GetColor(key);
+        }
+        sprite.color = temp;
+    }
+
+}

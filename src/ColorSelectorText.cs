@@ -1,0 +1,36 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Recolours the Text on this object; requires a Text component.
+/// </summary>
+public class ColorSelectorText : MonoBehaviour {
+
+    public string key;
+    public bool maintainAlpha = false;
+
+    // Use this for initialization
+    IEnumerator Start() {
+        if (!ColorManager.Instance.IsReady) {
+            yield return null;
+        }
+        ColorManager.Instance.changeColor += ChangeColor;
+        ChangeColor();
+    }
+
+    void ChangeColor() {
+        Text sprite = GetComponent<Text>();
+        Color temp;
+        // Keeps the Text's current alpha when maintainAlpha is set.
+        if (maintainAlpha) {
+            temp = ColorManager.Instance.GetColor(key);
+            temp.a = sprite.color.a;
+        } else {
+            temp = ColorManager.Instance.GetColor(key);
+        }
+        sprite.color = temp;
+    }
+
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+[ExecuteInEditMode()]
+public class CustomImageEffect : MonoBehaviour
+{
+
+    public Material EffectMaterial;
+
+    /// <summary>
+    /// This also runs in the editor. While no material is assigned, the blit is skipped.
+    /// </summary>
+    private void OnRenderImage(RenderTexture src, RenderTexture dst)
+    {
+        if (EffectMaterial != null)
+            Graphics.Blit(src, dst, EffectMaterial);
+    }
+
+}

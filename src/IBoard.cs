@@ -1,0 +1,7 @@
+/// <summary>
+/// Platform clipboard access behind one interface: SetText writes, GetText reads.
+/// </summary>
+interface IBoard {
+	void SetText(string str);
+	string GetText();
+}

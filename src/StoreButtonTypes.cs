@@ -1,0 +1,7 @@
+/// <summary>
+/// Store button kinds. ADBUTTON is first, so it is the default.
+/// </summary>
+public enum StoreButtonTypes {
+	ADBUTTON,
+	CREDITBUTTON
+}
