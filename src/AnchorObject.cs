@@ -77,7 +77,7 @@ public class AnchorObject : NodeObject {
 	protected virtual IEnumerator ShrinkCoroutine(Vector3 endScale)
 	{
 		AchievementManager.IncrementStatistic("anchorsHit");
-		SoundManager.SpawnSfxAudioBomb("anchor", loop:true);
+		SoundManager.SpawnSfxAudioBomb("anchor", playOnAwake: true);
 		
 		float time = 0;
 

@@ -60,7 +60,7 @@ public class BounceObject : NodeObject {
 		GridManager.Instance.IncrementBouncerHitThisLevel();
 		// Statistics count every hit, but a bounce already playing is not restarted.
 		if (!bouncing){
-			SoundManager.SpawnSfxAudioBomb("bouncer", loop:true);
+			SoundManager.SpawnSfxAudioBomb("bouncer", playOnAwake: true);
 	        StartCoroutine(PopUpCoroutine());
     	}
     }

@@ -30,7 +30,7 @@ public class CollectibleObject : NodeObject
 		((RectCollidable)collider).SetSize(Vector3.one);
 		collider.onCollidableEnter += PickUp;
 
-		nodeType = NodeType.COLLECTIBLE;
+		nodeType = Consts.CollectableObject;
 		gameObject.AddComponent<ColorSelector>().key = "lock3";
 
 		// Looked up from the position, so the object must already be placed.
@@ -106,7 +106,7 @@ public class CollectibleObject : NodeObject
 		// Destroy only takes effect at the end of the frame, so transform.position is still
 		// readable below.
 		Destroy(gameObject);
-		GridManager.GetInstance().SetActiveNodesTableItem(GetIntPosition(), Node.NodeType.NODE_CROSS);
+		GridManager.GetInstance().SetActiveNodesTableItem(GetIntPosition(), Consts.Background);
 		return NodeObject.Generate(GridManager.GetInstance().cross, transform.position);
 	}
 

@@ -15,7 +15,7 @@ public class EditorDragTool : MonoBehaviour {
 
     private void Start() {
         // The eraser is the tool selected at start.
-        if (dragToolType == DragToolType.ERASER) SetSelected();
+        if (dragToolType == DragToolType.REMOVETOOL) SetSelected();
     }
 
     public void ExecuteAction(Vector2 startPos, Vector2 endPos) {

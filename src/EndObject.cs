@@ -61,7 +61,7 @@ public class EndObject : AnchorObject {
 		float timeInWinZone = GridManager.Instance.player.TimeInWinZone;
 
 		if(timeInWinZone > 0 && audioBomb == null) {
-			audioBomb = SoundManager.SpawnSfxAudioBomb(kName: "winning");
+			audioBomb = SoundManager.SpawnSfxAudioBomb(key: "winning");
 		}
 		else if(timeInWinZone == 0 && audioBomb != null) {
 			Destroy(audioBomb.gameObject);
@@ -73,7 +73,7 @@ public class EndObject : AnchorObject {
 		transform.localScale = Tweening.TweenVector(timeInWinZone, Vector3.one/5, Vector3.one, GameManager.GetInstance().winTime, Tween.QUADRATIC, Ease.IN);
 	}
 	public void Close(){
-		SoundManager.SpawnSfxAudioBomb(kName: "level_complete");
+		SoundManager.SpawnSfxAudioBomb(key: "level_complete");
 		transform.localRotation = Quaternion.identity;
 		// Resetting the rotation first keeps the shake from carrying into the shrink.
 		OnCollidableEnter(); // Using the parent behaviour

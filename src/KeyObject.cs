@@ -84,7 +84,7 @@ public class KeyObject : NodeObject {
 		transform.localScale = Vector3.one / 10;
 		// After use the key shrinks to a tenth and its collider grows to ten units.
 		GetComponent<RectCollidable>().size = Vector3.one * 10;
-		SoundManager.SpawnSfxAudioBomb(kName: "key");
+		SoundManager.SpawnSfxAudioBomb(key: "key");
 	}
 
 	private void Disable(){

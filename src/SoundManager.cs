@@ -4,16 +4,6 @@ using UnityEngine.Audio;
 using UnityEngine.Events;
 using System.Collections;
 
-/// <summary>
-/// Mood for the audio mixer; each value maps to one snapshot in SwitchSnapShot.
-/// </summary>
-public enum SelectedSnapshot
-{
-    FAST,
-    NORMAL,
-    SLOW
-}
-
 public class SoundManager : MonoBehaviour
 {
     #region Private Variables
@@ -237,7 +227,7 @@ public class SoundManager : MonoBehaviour
         // same sample layout within one runtime.
         UnityEngine.Random.InitState(levelEncoding.GetHashCode());
 
-        List<NodeObject> allNodes = GridManager.Instance.GetAllNodes();
+        NodeObject[] allNodes = GridManager.Instance.GetAllNodes();
 
         foreach (NodeObject nodeObject in allNodes)
         {

@@ -23,7 +23,7 @@ public class StartObject : AnchorObject {
         // Subscribes on the component added just above, so each setup adds a new collider and a
         // new handler.
         GetComponent<RectCollidable>().onCollidableEnter += OnCollidableEnter;
-        nodeType = (int)NodeObject.NodeTypes.StartObject;
+        nodeType = Consts.StartObject;
         gameObject.AddComponent<ColorSelector>().key = "start";
     }
 
