@@ -1,0 +1,20 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class BootTests
+{
+	[Fact]
+	public void BootReachesTheMenuWithTextsPaletteAndSaveFiles()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "tilt-boot-" + Path.GetRandomFileName());
+		HostGame.Start(dir);
+		Assert.Equal(StateID.MenuStateID, GameManager.CurrentStateID);
+		Assert.True(LocalizationManager.Instance.IsReady);
+		Assert.True(File.Exists(Path.Combine(dir, "save.binary")));
+		Assert.True(File.Exists(Path.Combine(dir, "statistics.binary")));
+		Assert.Contains("PrivacyPolicyPanel", HostGame.Exec("show"));
+		HostGame.Exec("call GameManager.AcceptPrivacyPolicy");
+		Assert.Equal(1, PlayerPrefs.GetInt("privacyPolicy"));
+	}
+}
