@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -90,9 +91,13 @@ public static class HostGame
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		string rest = words.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim() : "";
 		switch (words.Length == 0 ? "" : words[0]) {
-			case "tilt":
-				Input.SetAcceleration(new Vector3(Num(words[1]), Num(words[2]), 0f));
+			case "tilt": {
+				// A phone reads gravity: z completes the unit vector, so a tilt taken as neutral
+				// (Calibrate) still leaves both axes to steer with.
+				float x = Num(words[1]), y = Num(words[2]);
+				Input.SetAcceleration(new Vector3(x, y, -Mathf.Sqrt(Mathf.Max(0f, 1f - x * x - y * y))));
 				break;
+			}
 			case "touch":
 				Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(Num(words[1]), Num(words[2]), 0f));
 				Input.SetTouch(new Vector2(screen.x, screen.y));
@@ -108,6 +113,9 @@ public static class HostGame
 			case "click":
 				Click(rest);
 				break;
+			case "tap":
+				Tap(rest);
+				break;
 			case "call":
 				Call(rest);
 				break;
@@ -116,6 +124,11 @@ public static class HostGame
 				break;
 			case "show":
 				Show();
+				break;
+			case "pause":   // the game put away (true) or brought back (false), as a phone sends it
+				bool away = bool.Parse(rest);
+				Engine.SendToAll(away ? "OnApplicationFocus" : "OnApplicationPause", false);
+				Engine.SendToAll(away ? "OnApplicationPause" : "OnApplicationFocus", true);
 				break;
 			case "quit":
 				Quitting = true;
@@ -139,6 +152,22 @@ public static class HostGame
 		else buttons[0].onClick.Invoke();
 	}
 
+	// A finger on the button for a frame (the EventSystem selects it, raycasts find it), lifted, then its click.
+	static void Tap(string name)
+	{
+		var b = Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.name == name);
+		if (b != null && EventSystem.current != null) {
+			EventSystem.current.SetSelectedGameObject(b.gameObject);
+			EventSystem.current.pointerOver = b.gameObject;
+			Input.SetTouch(new Vector2(b.transform.position.x, b.transform.position.y));
+			Engine.Step();
+			Input.ReleaseTouch();
+			Engine.Step();
+			EventSystem.current.pointerOver = null;
+		}
+		Click(name);
+	}
+
 	// Type.Method [arg]: a public method of the live component of that type (or a static one).
 	static void Call(string text)
 	{
@@ -147,12 +176,14 @@ public static class HostGame
 		string typeName = target.Substring(0, Math.Max(dot, 0)), methodName = target.Substring(dot + 1);
 		Type type = Game.GetType(typeName) ?? Game.GetTypes().FirstOrDefault(t => t.Name == typeName)
 			?? throw new ArgumentException("no type " + typeName);
+		string[] words = arg?.Split(' ', StringSplitOptions.RemoveEmptyEntries);   // several arguments: one a word
 		foreach (var m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-			.Where(m => m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1))) {
+			.Where(m => m.Name == methodName && (arg == null ? m.GetParameters().Length == 0 : m.GetParameters().Length == 1 || m.GetParameters().Length == words.Length))) {
 			object[] args = null;
 			if (arg != null) {
-				if (!TryConvert(arg, m.GetParameters()[0].ParameterType, out object value)) continue;
-				args = new[] { value };
+				var ps = m.GetParameters();
+				args = new object[ps.Length];
+				if (Enumerable.Range(0, ps.Length).Any(i => !TryConvert(ps.Length == 1 ? arg : words[i], ps[i].ParameterType, out args[i]))) continue;
 			}
 			object self = null;
 			if (!m.IsStatic && (self = Object.FindObjectOfType(type)) == null)
@@ -196,7 +227,17 @@ public static class HostGame
 		Console.WriteLine("fill: " + bubble.percentageText.text + "  countdown: " + (clock.countDownText.text == "" ? "-" : clock.countDownText.text) + (clock.Counting ? " (counting)" : " (stopped)"));
 		Console.WriteLine("lives: " + LivesManager.LivesAvailable + "  credits: " + data.CreditsAvailable + "  stocks: revive " + data.ReviveAbilityAvailable
 			+ ", infinite time " + data.TimeAbilityAvailable + ", immortality " + data.ImmortalityAbilityAvailable);
+		if (psm.player.Dying) Console.WriteLine("death: " + psm.player.deathReason.text + (psm.player.deathAnimator.GetBool("revive") ? "  (revive offered)" : ""));
 		Console.WriteLine("panels: " + string.Join(", ", Object.FindObjectsOfType<Panel>().Where(x => x.Visible).Select(x => x.name)));
+		var om = Object.FindObjectOfType<OptionManager>();
+		string Icon(string name) => GameObject.Find(name)?.GetComponent<Image>().sprite?.name ?? "-";
+		string Db(string p) => om.audioMixer.GetFloat(p, out float v) ? v + " dB" : "-";
+		Console.WriteLine("options: music " + Db("musicVol") + " / " + Db("soundTrackVol") + " (" + Icon("Music") + "), sfx " + Db("sfxVol") + " (" + Icon("Sfx")
+			+ "), control " + Icon("JoystickControl") + ", sensitivity " + om.slider.value + ", " + om.versionText.text);
+		var cam = Camera.main;
+		Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "screen: blur {0}, game fade {1:0.00}, camera offset ({2:0.00}, {3:0.00}), background {4}",
+			cam.GetComponent<UnityStandardAssets.ImageEffects.Blur>().enabled ? "on" : "off", Object.FindObjectOfType<BaseEvents>().gameFadeImage.color.a,
+			cam.transform.localPosition.x, cam.transform.localPosition.y, cam.backgroundColor));
 		Console.WriteLine("showing: " + string.Join(", ", Object.FindObjectsOfType<CanvasGroup>().Where(g => g.alpha > 0).Select(g => g.name)));
 		foreach (var t in Object.FindObjectsOfType<Tutorial>()) Console.WriteLine("tutorial: " + t.name + " (a tap goes on)");
 	}

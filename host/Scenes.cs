@@ -86,6 +86,7 @@ public static class Scenes
 		float aspect = (float)Screen.width / Screen.height;
 		cam.orthographicSize = 1920f / aspect / 200f + (aspect > 0.6f ? 2f : 0f);   // as CameraManager.SetScale
 		Add<Blur>(camGo);
+		Add<CustomImageEffect>(camGo).EffectMaterial = new Material { name = "ImageEffect" };
 		Add<ColorSelectorCameraBackground>(camGo).key = "white";
 		Add<EventSystem>(Go("EventSystem"));
 
@@ -196,7 +197,7 @@ public static class Scenes
 		// Shop items and their buttons.
 		store.storeItemDataList = new List<StoreItemData> {
 			Item(ItemTypes.CREDIT, "asteriskShopTitle", "asteriskShopDescription", "lock3"),
-			Item(ItemTypes.LIFE, "lifeTitle", "lifeDescription", "lock0", Ad("livesrewardad"), Credit(Tier.TIER_1), Credit(Tier.TIER_2)),
+			Item(ItemTypes.LIFE, "lifeTitle", "lifeDescription", "lock0", Ad("lifeAd"), Credit(Tier.TIER_1), Credit(Tier.TIER_2)),
 			Item(ItemTypes.REVIVE, "resurrectionTitle", "resurrectionDescription", "lock2", Ad("buyrevivead"), Credit(Tier.TIER_1)),
 			Item(ItemTypes.TIME, "infiniteTimeTitle", "infiniteTimeDescription", "lock1", Credit(Tier.TIER_1), Credit(Tier.TIER_2)),
 			Item(ItemTypes.IMMORTALITY, "immortalityTitle", "immortalityDescription", "lock3", Credit(Tier.TIER_1), Credit(Tier.TIER_2)) };
@@ -221,6 +222,11 @@ public static class Scenes
 		var canvas = Ui<CanvasScaler>("Canvas", null);
 		((RectTransform)canvas.transform).sizeDelta = new Vector2(1080, 1920);
 		Transform C = canvas.transform;
+		// The background: a three-colour gradient shader painted from the palette.
+		var gradient = Add<ColorSelectorSpecial>(Img("Background", C).gameObject);
+		gradient.colorA = "white";
+		gradient.colorB = "locked";
+		gradient.colorC = "unlocked";
 		gm.mainCanvas = canvas;
 		var tap = Go("TapEffect", P, true);
 		Add<Animator>(tap).stateLength = 0.5f;
@@ -305,6 +311,7 @@ public static class Scenes
 		Btn("JoystickControl", O, options.ToggleJoystickControl);
 		options.slider = Ui<Slider>("SensibilitySlider", O);
 		options.slider.maxValue = 5f;
+		options.slider.onValueChanged.AddListener(options.SetSensibility);
 		options.versionText = Txt("Version", O);
 		Btn("CreditsButton", O, () => { menu.optionPanel.HidePanel(); menu.creditPanel.ShowPanel(); });
 		Btn("DeleteDataButton", O, () => { menu.optionPanel.HidePanel(); menu.deletePanel.ShowPanel(); });
@@ -341,6 +348,7 @@ public static class Scenes
 		Transform R = rewardPanel.transform;
 		rewardTimer.spinButton = Btn("SpinButton", R, reward.SpinRewardWheel);
 		rewardTimer.secondRewardButton = reward.secondRewardButton = Btn("SecondRewardButton", R, () => ads.ShowAd("rouletterewardad"));
+		reward.secondRewardButton.gameObject.SetActive(false);   // the first spin shows it
 		rewardTimer.timerText = Txt("RewardTimerText", R);
 		Btn("RedeemButton", R, reward.Redeem);
 		Btn("RewardBackButton", R, rewardPanel.HidePanel);
@@ -386,6 +394,10 @@ public static class Scenes
 		var hide = Add<HideOnEventTrigger>(calibrateHint.gameObject);
 		hide.eventTrigger = "calibrate";
 		hide.transformToHide = calibrateHint.transform;
+		// The HUD's onShow: the hint comes back after a while and goes at the next calibration.
+		psm.panel.showActionOn = true;
+		psm.panel.onShow = new UnityEvent();
+		psm.panel.onShow.AddListener(() => { hide.StartListening(); hide.ShowTransformInTime(3f); });
 
 		// Level title card (winPanel), win panel, ad panels, end screen and countdown.
 		psm.winPanel = Pnl("LevelTitlePanel", U);
@@ -465,6 +477,10 @@ public static class Scenes
 		tutorials.tutorialItems = Enumerable.Range(0, 3).Select(level => {
 			var tutorial = Ui<Tutorial>("Tutorial" + level, T);
 			tutorial.hands = new[] { Img("Hand", tutorial.transform).gameObject };
+			var bounce = Add<BouncingBehaviour>(tutorial.hands[0]);
+			bounce.distance = 30f;
+			bounce.frequency = 4f;
+			bounce.direction = Vector3.down;
 			tutorial.animateCollectable = level == 0;
 			return new TutorialItem { tutorial = tutorial, level = level };
 		}).ToArray();
@@ -482,6 +498,7 @@ public static class Scenes
 			pause.panel.HidePanel(); psm.panel.ShowPanel(); psm.dotsPanel.ShowPanel(); psm.Pause(false); blurOff(); fadeOff();
 		});
 		Btn("QuitButton", PA, () => { pause.panel.HidePanel(); gm.Quit(); });
+		Btn("PauseLevelsButton", PA, () => { pause.panel.HidePanel(); menu.levelPanel.ShowPanel(); });
 
 		// Level editor: slot list, tool panel, test-play panels.
 		editables.panel = editSlotsPanel;
@@ -513,6 +530,11 @@ public static class Scenes
 		foreach (DragToolType type in Enum.GetValues(typeof(DragToolType))) {
 			var tool = Add<EditorDragTool>(Btn(type + "Tool", E, null).gameObject);
 			tool.dragToolType = type;
+			tool.GetComponent<Button>().onClick.AddListener(tool.SetSelected);
+		}
+		foreach (ToolType type in Enum.GetValues(typeof(ToolType))) {
+			var tool = Add<EditorTool>(Btn(type + "Tool", E, null).gameObject);
+			tool.toolType = type;
 			tool.GetComponent<Button>().onClick.AddListener(tool.SetSelected);
 		}
 		var tabs = Add<TabManager>(Go("EditorTabs", E, true));

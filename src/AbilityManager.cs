@@ -62,6 +62,10 @@ public class AbilityManager : MonoBehaviour {
             SetAbility(Ability.OFF);
         });
         EventManager.StartListening("updateAbilityGUI", UpdateAbilityGUICounter);
+        EventManager.StartListening("disableAbilities", () => {
+            immortalityButton.button.interactable = true;
+            infinityButton.button.interactable = true;
+        });
         SelectedAbility = new List<Ability>();
         UpdateAbilityGUICounter();
     }

@@ -329,6 +329,7 @@ public class AdsManager : MonoBehaviour
 				Debug.LogError("The ad failed to be shown.");
 				break;
 		}
+		showingAd = false;
 	}
 
 	private void HandleBuyShowResult(ShowResult result)

@@ -21,7 +21,6 @@ public abstract class Collidable : MonoBehaviour
 
     void Awake()
     {
-        collidables.Add(this);
         collidablePosition = transform.position + offset;
     }
 

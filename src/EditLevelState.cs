@@ -55,8 +55,8 @@ public class EditLevelState : FSMState
 
     public override void DoBeforeLeaving()
     {
-        // If leaving while zoomed in, Zoom runs once more. It flips zoomIn and tweens back to size
-        // 12 at the original rig position.
+        // If leaving while zoomed in, Zoom runs once more. It flips zoomIn and tweens back to the
+        // default size at the original rig position.
         if (zoomIn)
             elm.StartCoroutine(Zoom());
         // Act stays idle until SetMode is called again.
@@ -391,11 +391,11 @@ public class EditLevelState : FSMState
         // Runs for one second of frame time. The assignments after the loop snap to the exact
         // targets, because the last tween step ends just short of 1.
         float elapsedTime = 0;
-        // zoomIn is flipped before the endpoints are chosen. When true, the tween ends at the
-        // default size shifted 2.5 down; when false, it ends at size 12 at the original position.
+        // zoomIn is flipped before the endpoints are chosen. When true, the tween ends at size 12
+        // shifted 2.5 down; when false, it ends at the default size at the original position.
         zoomIn = !zoomIn;
-        float zoomOrthographicSizeA = zoomIn ? 12f : elm.defaultCameraOrthographicSize;
-        float zoomOrthographicSizeB = zoomIn ? elm.defaultCameraOrthographicSize : 12f;
+        float zoomOrthographicSizeA = zoomIn ? elm.defaultCameraOrthographicSize : 12f;
+        float zoomOrthographicSizeB = zoomIn ? 12f : elm.defaultCameraOrthographicSize;
         Vector3 positionA = zoomIn ? cameraRigOriginalPosition : (cameraRigOriginalPosition - Vector3.up * 2.5f);
         Vector3 positionB = zoomIn ? (cameraRigOriginalPosition - Vector3.up * 2.5f) : cameraRigOriginalPosition;
         Camera camera = Camera.main;

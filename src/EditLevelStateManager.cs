@@ -70,7 +70,7 @@ public class EditLevelStateManager : StateManager
 
     void Awake () 
     {
-        // The size at Awake is where Zoom ends when zooming in. The other end is a fixed 12.
+        // The size at Awake is where Zoom ends when zooming out. The other end is a fixed 12.
         defaultCameraOrthographicSize = Camera.main.orthographicSize;
 
         EventManager.StartListening("win", StartWinCoroutine); 
@@ -188,6 +188,7 @@ public class EditLevelStateManager : StateManager
     {
         // LevelEdited recomputes this from the grid encoding after any later change.
         levelPassedOnce = true;
+        passedLevelEncoding = GridManager.GetInstance().GetGridEncoding();
         playPanel.HidePanel();
         pausePanel.HidePanel();
         // Returns to edit mode and raises endGame only after the player can move again, with a

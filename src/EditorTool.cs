@@ -8,7 +8,7 @@ public class EditorTool : MonoBehaviour {
     public ToolType toolType = ToolType.BOUNCENODE;
 
     public void SetSelected() {
-        GridManager.GetInstance().SetRandomNode((int)toolType);
+        GridManager.GetInstance().SetRandomNode(toolType == ToolType.BOUNCENODE ? Consts.BounceObject : toolType == ToolType.KEYNODE ? Consts.KeyObject : (int)toolType);
     }
 
     // Use this for initialization

@@ -4,8 +4,7 @@ using UnityEngine.Events;
 
 /// <summary>
 /// Global bus of named events. The registry is static, so it exists before any Awake and outlives
-/// a scene load; a listener whose object has been destroyed since is dropped when its event next
-/// runs.
+/// a scene load.
 /// </summary>
 public static class EventManager {
 	private static Dictionary<string, UnityAction> events = new Dictionary<string, UnityAction>();
@@ -35,11 +34,7 @@ public static class EventManager {
 			return;
 		// The listeners are read before any runs, so one may start or stop listening meanwhile;
 		// the change counts from the next trigger.
-		foreach (UnityAction listener in listeners.GetInvocationList()) {
-			if (listener.Target is Object && (Object)listener.Target == null)
-				StopListening(eventName, listener);
-			else
-				listener();
-		}
+		foreach (UnityAction listener in listeners.GetInvocationList())
+			listener();
 	}
 }

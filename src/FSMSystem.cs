@@ -111,13 +111,13 @@ public class FSMSystem
         }
 
         // Update the currentStateID and currentState		
-        currentStateID = id;
         foreach (FSMState state in states)
         {
-            if (state.ID == currentStateID)
+            if (state.ID == id)
             {
                 // Do the post processing of the state before setting the new one
                 currentState.DoBeforeLeaving();
+                currentStateID = id;
 
                 // The old state's leave hook has already run here, and the new state's enter hook
                 // runs after the swap.

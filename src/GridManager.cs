@@ -149,7 +149,7 @@ public class GridManager : MonoBehaviour {
 	public void SetRandomNode(int nodeType) {
 		// Picks an interior cell; if its nodeType is 2 or more it retries by recursion, which
 		// never ends if no cell qualifies.
-		int width = UnityEngine.Random.Range(1,9);
+		int width = UnityEngine.Random.Range(1,10);
 		int height = UnityEngine.Random.Range(1,17);
 		Vector3 position = new Vector3(width, height, 0);
 		if(GetNodeObject(position).nodeType < 2) {
@@ -235,7 +235,7 @@ public class GridManager : MonoBehaviour {
 		SaveDataManager.instance.SaveLevelData(currentLevel, i, this.collectedCollectibles);
 
 
-		AchievementManager.SetStatistic("maxUnlockedLevel", currentLevel);
+		AchievementManager.SetStatistic("maxUnlockedLevel", SaveDataManager.instance.localCopyOfData.MaxUnlockedLevel);
 		AchievementManager.SetStatistic("numberOfLevelsCheated", SaveDataManager.instance.GetNumberOfCheatedLevels());
 		AchievementManager.SetStatistic("numberOfColectableCollected",SaveDataManager.instance.GetNumberOfCollectedCollectables());
 		AchievementManager.IncrementStatistic("timesWon");

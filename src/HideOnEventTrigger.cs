@@ -11,6 +11,7 @@ public class HideOnEventTrigger : MonoBehaviour
     public string eventTrigger;
     public Transform transformToHide;
     private StateID currentStateID;
+    private System.Collections.Generic.Dictionary<string, UnityAction> paramHides = new System.Collections.Generic.Dictionary<string, UnityAction>();
 
     public void StartListening()
     {
@@ -24,12 +25,15 @@ public class HideOnEventTrigger : MonoBehaviour
     
     public void StartListeningParam(string eventToListen)
     {
-        EventManager.StartListening(eventToListen, () => Hide(eventToListen));
+        paramHides[eventToListen] = () => Hide(eventToListen);
+        EventManager.StartListening(eventToListen, paramHides[eventToListen]);
     }
     
     public void StopListeningParam(string eventToListen)
     {
-        EventManager.StopListening(eventToListen, () => Hide(eventToListen));
+        UnityAction hide;
+        if (paramHides.TryGetValue(eventToListen, out hide))
+            EventManager.StopListening(eventToListen, hide);
     }
 
     public void ShowTransform()

@@ -50,6 +50,10 @@ public class KillerObject : NodeObject {
 		nodeType = Consts.KillerObject;
 	}
 
+	private void OnDestroy() {
+		EventManager.StopListening("activateImmortalityAbility", MakeCollidable);
+	}
+
 	void MakeCollidable() {
 		var cl = gameObject.GetComponent<RectCollidable>();
 		cl.size = Vector3.one * 1.6f;

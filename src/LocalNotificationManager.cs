@@ -80,10 +80,14 @@ public class LocalNotificationManager : MonoBehaviour
 
     void OnApplicationFocus(bool hasFocus)
     {
+        if (hasFocus)
+            ClearNotifications();
     }
 
     private void OnApplicationPause(bool pauseStatus)
     {
+        if (pauseStatus)
+            CreateLivesNotification();
     }
 
     public void CreateLivesNotification()

@@ -244,6 +244,7 @@ public class PlayStateManager : StateManager
         oldCredits = SaveDataManager.instance.GetCreditsAvailable();
 
         GridManager.GetInstance().SetCurrentLevelDataOnWin();
+        doubleAsteriskButton.gameObject.SetActive(WinCreditsDifference > 0 && AdsManager.ReadyForDoubleAsteriskAd);
         EventManager.TriggerEvent("abilityOff");
         keepAbilityOn = false;
         // Toggles pause; it relies on pause being false during play so that this sets it to true.

@@ -126,6 +126,8 @@ public class TutorialManager : MonoBehaviour
 
     public void EndTutorial()
     {
+        // Stops a tutorial still waiting for its tap, which would otherwise start a game later.
+        StopAllCoroutines();
         hand1.SetActive(false);
         hand2.SetActive(false);
         if (tutorials.ContainsKey(currentTutorial))

@@ -1,4 +1,4 @@
-// Stand-in for the OneSignal push SDK: it keeps the app id and the notification-opened handler it is set up with; no pushes arrive here.
+// Stand-in for the OneSignal push SDK: it keeps (and logs) the app id and the notification-opened handler it is set up with; no pushes arrive here.
 using UnityEngine;
 
 public class OSNotificationOpenedResult { }
@@ -21,7 +21,11 @@ public class OneSignal : MonoBehaviour
             return this;
         }
 
-        public void EndInit() => Initialized = this;
+        public void EndInit()
+        {
+            Initialized = this;
+            Debug.Log("OneSignal initialised: app " + appID + ", opened handler " + notificationOpenedDelegate?.Method.Name);
+        }
     }
 
     // Stand-in: the setup completed by EndInit (null before).

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems: the EventSystem singleton and event data; with no UI raycasters here, raycasts find no UI.
+// Stand-in for UnityEngine.EventSystems: the EventSystem singleton and event data; with no UI raycasters here, raycasts find only the UI a tap is on.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -15,8 +15,17 @@ namespace UnityEngine.EventSystems
 
         public GameObject currentSelectedGameObject { get; private set; }
 
-        // No graphic raycasters exist, so nothing is under any screen point.
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
+        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+
+        // Stand-in API: the UI object the host's tap command puts the finger on.
+        public GameObject pointerOver { get; set; }
+
+        // No graphic raycasters exist: only the object under a tap's finger is found, while the touch lasts.
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            if (pointerOver != null && Input.touchCount > 0) raycastResults.Add(new RaycastResult { gameObject = pointerOver });
+        }
 
         void OnEnable() => current = this;
 
@@ -37,7 +46,7 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
     }
 
-    public struct RaycastResult { }
+    public struct RaycastResult { public GameObject gameObject; }
 
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
