@@ -520,7 +520,7 @@ public static class Scenes
 		Btn("LoadLevelButton", E, grid.Save);
 		Btn("SaveLevelButton", E, editables.SaveCustomLevel);
 		Btn("TestLevelButton", E, elm.Play);
-		Btn("QuitEditorButton", E, () => { elm.panel.HidePanel(); gm.Quit(); editSlotsPanel.ShowPanel(); });
+		Btn("QuitEditorButton", E, () => { elm.panel.HidePanel(); gm.Quit(); });
 		elm.selectedToolIdentifier = Ui<RectTransform>("SelectedTool", E);
 		elm.collectableCounterText = Txt("CollectableCount", E);
 		elm.collectableButton = Btn("CollectableTool", E, () => elm.OnDragFromGUI(5));
