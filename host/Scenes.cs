@@ -317,6 +317,10 @@ public static class Scenes
 		Btn("DeleteDataButton", O, () => { menu.optionPanel.HidePanel(); menu.deletePanel.ShowPanel(); });
 		Btn("ReverseColorsButton", O, Raise(O, "reloadColors"));
 		Btn("OptionsBackButton", O, () => { menu.optionPanel.HidePanel(); mp.ShowPanel(); });
+		// The options panel's onHide: leaving it (back button or key) saves the options, the slider's sensitivity too.
+		menu.optionPanel.hideActionOn = true;
+		menu.optionPanel.onHide = new UnityEvent();
+		menu.optionPanel.onHide.AddListener(options.SaveOptions);
 		Transform CR = menu.creditPanel.transform;
 		Btn("TwitterButton", CR, social.OpenTwitter);
 		Btn("FacebookButton", CR, social.OpenFacebook);
@@ -350,12 +354,13 @@ public static class Scenes
 		rewardTimer.secondRewardButton = reward.secondRewardButton = Btn("SecondRewardButton", R, () => ads.ShowAd("rouletterewardad"));
 		reward.secondRewardButton.gameObject.SetActive(false);   // the first spin shows it
 		rewardTimer.timerText = Txt("RewardTimerText", R);
-		Btn("RedeemButton", R, reward.Redeem);
 		Btn("RewardBackButton", R, rewardPanel.HidePanel);
 		reward.rewardQuantityText = Txt("RewardQuantity", R);
 		reward.rewardTypeText = Txt("RewardType", R);
 		reward.rewardAnimator = Anim("RewardAnimator", R);
 		reward.rewardAnimator.gameObject.SetActive(false);
+		// The prize shown by a spin is redeemed once: the button sits on the reveal, which it closes.
+		Btn("RedeemButton", reward.rewardAnimator.transform, () => { reward.Redeem(); reward.rewardAnimator.gameObject.SetActive(false); });
 		reward.explosionAnimators = new[] { Anim("RewardExplosion0", R), Anim("RewardExplosion1", R) };
 
 		// Play UI: the PlayStateManager object carries a Panel of its own (AbilityManager hides it).

@@ -30,7 +30,9 @@ public class OptionsTests
 		HostGame.Exec("click Music");
 		HostGame.Exec("click Sfx");
 		HostGame.Exec("click JoystickControl");
-		HostGame.Exec("call OptionManager.SaveSensibiliy 5");
+		HostGame.Find<OptionManager>().slider.value = 5;   // the slider only sets it; leaving the panel saves it
+		HostGame.Exec("wait 1");
+		HostGame.Exec("click OptionsBackButton");
 		Assert.Equal(-80f, Volume("musicVol"));
 		Assert.Equal(-80f, Volume("soundTrackVol"));
 		Assert.Equal(-80f, Volume("sfxVol"));

@@ -173,6 +173,7 @@ public class RewardWheelTests
 		int after = ShopManager.CreditsAvailable + LivesManager.LivesAvailable + ShopSession.Save.GetReviveAbilitiesAvailable()
 			+ ShopSession.Save.GetTimeAbilitiesAvailable() + ShopSession.Save.GetImmortalityAbilitiesAvailable();
 		Assert.Equal(before + prize, after);
+		Assert.Null(HostGame.Named("RedeemButton"));   // redeemed once: the reveal closed
 		Assert.True((DateTime.Now - ShopSession.Save.GetLastRewardClaimed()).TotalSeconds < 5);
 		ShopSession.Run("wait 0.1");
 		Assert.False(ShopSession.Interactable("SpinButton"));
