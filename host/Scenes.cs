@@ -523,6 +523,8 @@ public static class Scenes
 		elm.timeSliderText = Txt("TimeSliderText", E);
 		elm.shareButton = Btn("ShareButton", E, grid.Share);
 		Btn("LoadLevelButton", E, grid.Save);
+		grid.levelShareFailPanel = Pnl("LevelShareFailPanel", C);
+		Btn("LevelShareFailBackButton", grid.levelShareFailPanel.transform, grid.levelShareFailPanel.HidePanel);
 		Btn("SaveLevelButton", E, editables.SaveCustomLevel);
 		Btn("TestLevelButton", E, elm.Play);
 		Btn("QuitEditorButton", E, () => { elm.panel.HidePanel(); gm.Quit(); });

@@ -419,7 +419,7 @@ public class EditLevelState : FSMState
         }
     }
 
-    private void LevelEdited()
+    internal void LevelEdited()
     {
         // The passed flag holds only while the grid encoding equals the passed one, so any edit
         // clears it and restoring the grid sets it again.

@@ -38,7 +38,9 @@ public class EditableLevelButton : LevelButton
         GridManager.GetInstance().GetGridObject().Decode(levelEncoding);
         GridManager.Instance.ResetGrid();
         EditLevelStateManager.instance.SetTime(GridManager.Instance.gridObject.time);
-        
+        // The slot is passed only if it was saved as passed with this code.
+        EditLevelStateManager.instance.passedLevelEncoding = SaveDataManager.instance.IsCustomLevelPassed(levelNumber) ? levelEncoding : null;
+        ((EditLevelState)EditLevelStateManager.instance.state).LevelEdited();
     }
 
     public void SaveCustomLevel()

@@ -252,10 +252,20 @@ public class GridManager : MonoBehaviour {
 	}
 
 	public void Save() {
-		// Loads a pasted level code from the clipboard; malformed text throws from Decode.
-		gridObject.Decode(UniClipboard.GetText());
-		Instance.ResetGrid();
+		// Loads a pasted level code from the clipboard; text that does not decode restores the
+		// level being edited and shows the fail panel.
+		string levelEncoding = gridObject.Encode();
+		try {
+			gridObject.Decode(UniClipboard.GetText());
+			Instance.ResetGrid();
+		} catch(Exception) {
+			gridObject.Decode(levelEncoding);
+			Instance.ResetGrid();
+			levelShareFailPanel.ShowPanel();
+			return;
+		}
 		EditLevelStateManager.instance.SetTime(gridObject.time);
+		((EditLevelState)EditLevelStateManager.instance.state).LevelEdited();
 	}
 
 	public void ResetGrid() {

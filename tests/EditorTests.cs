@@ -53,6 +53,11 @@ public class EditorTests
 		Assert.EndsWith("-30", passed);
 		Assert.DoesNotContain("ERROR", Run("click ShareButton", "call EditableLevelsManager.SaveCustomLevel"));
 		Assert.Equal(passed, UniClipboard.GetText());
+		Run("click Slot(Clone) 2", "wait 1.1");          // another slot, never won: no Share, saved as not passed
+		Assert.False(Elm.shareButton.interactable);
+		Run("click SaveLevelButton", "click Slot(Clone) 0", "wait 1.1");
+		Assert.False(SaveDataManager.instance.IsCustomLevelPassed(2));
+		Assert.True(Elm.shareButton.interactable);
 
 		Touch(7, 7);                                      // an edit clears the flag, undoing it restores it
 		Assert.False(Elm.shareButton.interactable);
@@ -63,6 +68,9 @@ public class EditorTests
 		Run("call EditLevelStateManager.SetTime 50", "call GridManager.Save");
 		Assert.Equal((passed, 1), (Code, Node(2, 2)));
 		Assert.Equal("30s", Elm.timeSliderText.text);
+		Run("call UniClipboard.SetText not-a-level", "click LoadLevelButton");   // no level code: the level stays
+		Assert.Equal(passed, Code);
+		Assert.True(GridManager.Instance.levelShareFailPanel.Visible);
 
 		Run("call GameManager.Quit", "wait 1.1");
 		Assert.Equal(StateID.MenuStateID, GameManager.CurrentStateID);
@@ -76,6 +84,7 @@ public class EditorTests
 		Assert.Equal((ColorManager.Instance.GetColor("current"), ColorManager.Instance.GetColor("locked")), (slots["1"], slots["2"]));
 		Run("click Slot(Clone) 0", "wait 0.1");
 		Assert.Equal(passed, Code);
+		Assert.True(Elm.shareButton.interactable);
 	}
 
 	[Fact]
