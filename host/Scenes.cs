@@ -327,7 +327,7 @@ public static class Scenes
 		Btn("InstagramButton", CR, social.OpenInstagram);
 		Btn("WebsiteButton", CR, social.OpenWebsite);
 		Btn("TermsOfUseButton", CR, social.OpenTermsOfUse);
-		Btn("ConfirmDeleteButton", menu.deletePanel.transform, save.ResetSaveData);
+		Btn("ConfirmDeleteButton", menu.deletePanel.transform, () => { save.ResetSaveData(); menu.deletePanel.HidePanel(); menu.optionPanel.ShowPanel(); });
 
 		// Shop.
 		Transform S = menu.shopPanel.transform;

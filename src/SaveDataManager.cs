@@ -370,7 +370,14 @@ public class SaveDataManager : MonoBehaviour
         SaveData saveData = new SaveData();
         saveData.PopulateCustomLevels();
         SaveData(saveData);
-        LoadData();
+        // The running game reads the reset save, as on a first run.
+        Init();
+        GridManager.Instance.SetCurrentLevel(localCopyOfData.CurrentLevel);
+        if (GridManager.Instance.onNextLevel != null) GridManager.Instance.onNextLevel();
+        EventManager.TriggerEvent("changeLevel");
+        EventManager.TriggerEvent("updateLivesText");
+        EventManager.TriggerEvent("livesChanged");
+        EventManager.TriggerEvent("updateAbilityGUI");
         GameStatisticsManager.instance.Reset();
         Debug.Log("Reset Successfull");
     }

@@ -50,17 +50,33 @@ public class OptionsTests
 		Assert.Equal(0f, Volume("musicVol"));
 		Assert.Equal("musicOn", Icon("Music"));
 
-		SaveDataManager.instance.localCopyOfData.CreditsAvailable = 500;
+		ShopManager.instance.AddCredits(500);             // the running game holds progress, then the data is deleted
+		ShopManager.instance.AddLives(-1);
 		SaveDataManager.instance.localCopyOfData.MaxUnlockedLevel = 4;
-		SaveDataManager.instance.SaveData();
+		GridManager.Instance.NextLevel();
 		GameStatisticsManager.IncrementStatistics("timesWon");
 		GameStatisticsManager.instance.SaveData();
+		HostGame.Exec("click Music");
+		Assert.True(HostGame.Named("Level 3").GetComponent<Button>().interactable);
 		HostGame.Exec("click DeleteDataButton");
+		HostGame.Exec("wait 1.1");
 		HostGame.Exec("click ConfirmDeleteButton");
+		HostGame.Exec("wait 1.1");
 		Assert.Equal(0, SaveDataManager.instance.localCopyOfData.CreditsAvailable);
 		Assert.Equal(0, SaveDataManager.instance.localCopyOfData.MaxUnlockedLevel);
 		Assert.Equal(15, SaveDataManager.instance.localCopyOfData.LivesAvailable);
 		Assert.Equal(0, GameStatisticsManager.GetStatistic("timesWon"));
+		Assert.Equal((15, "0", "15<size=14>/15</size>", "1"), (LivesManager.LivesAvailable, HostGame.Named("MenuCredits").GetComponent<Text>().text,
+			HostGame.Named("MenuLives").GetComponent<Text>().text, HostGame.Named("PauseLevelNumber").GetComponent<Text>().text));
+		Assert.Equal((0, 1, 1), (ShopManager.ReviveAbilityAvailable, ShopManager.TimeAbilityAvailable, ShopManager.ImmortalityAbilityAvailable));
+		Assert.Equal((true, "musicOn", 0f), (OptionManager.Music, Icon("Music"), Volume("musicVol")));
+		Assert.False(HostGame.Named("Level 3").GetComponent<Button>().interactable);
+		Assert.True(HostGame.Named("Level 0").GetComponent<Button>().interactable);
+		Assert.False(HostGame.Find<MenuStateManager>().deletePanel.Visible);
+		HostGame.Exec("click OptionsBackButton");
+		Assert.True(SaveDataManager.instance.localCopyOfData.Music);
+		HostGame.Exec("call GameManager.Play");
+		Assert.Equal(0, GridManager.Instance.GetCurrentLevel());
 	}
 
 	[Fact]
