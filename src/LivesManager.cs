@@ -190,9 +190,11 @@ public class LivesManager : MonoBehaviour
 
     void CheckTimerStart()
     {
-        // Only sets the remaining refills and does not start the timer. With cap 5 and 2 lives,
-        // that is 3; with 7 lives, it clamps to 0.
+        // Sets the remaining refills and starts the timer if it is not running. With cap 5 and 2
+        // lives, that is 3; with 7 lives, it clamps to 0.
         livesTimer.iterationsLeft = Mathf.Clamp(timerLivesLimit - livesAvailable, 0, timerLivesLimit);
+        if (livesTimer.iterationsLeft > 0 && !livesTimer.TimerRunning)
+            livesTimer.RestartTimer();
     }
 
     void CheckTimer()

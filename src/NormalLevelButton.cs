@@ -46,6 +46,8 @@ public class NormalLevelButton : LevelButton
         else
         {
             PlayStateManager.instance.StartMenuEnterCoroutine();
+            // The pause panel's fade goes, as after Resume.
+            EventManager.TriggerEvent("gameFadeOff");
         }
 
         GameObject.Find("LevelsPanel").GetComponent<Panel>().HidePanel();

@@ -24,11 +24,12 @@ public class PlayState : FSMState
         // during transitions.
         if (Input.GetKeyDown(KeyCode.Escape) && !win && !pm.player.Dying && !pm.disableBack)
         {
-            // If the level panel is open, back closes it and toggles pause instead of quitting.
+            // If the level panel is open, back closes it and goes back to the pause panel, still
+            // paused, instead of quitting.
             if (MenuStateManager.instance.levelPanel.Visible)
             {
                 MenuStateManager.instance.levelPanel.HidePanel();
-                pm.Pause();
+                pm.Pause(true);
                 GameManager.Instance.ShowCorrectPanel();
             }
             else

@@ -78,6 +78,7 @@ public class LevelSelectTests
 		// A new level without a tutorial starts at once too.
 		Assert.False(MenuStateManager.instance.levelPanel.Visible);
 		Assert.Contains("level: 4/32", HostGame.Exec("show"));
+		Assert.Equal(0f, HostGame.Find<BaseEvents>().gameFadeImage.color.a);
 		Assert.True(Counting());
 	}
 

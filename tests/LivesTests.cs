@@ -101,18 +101,14 @@ public class LivesRefillTests
 		string dir = NewDir();
 		Directory.CreateDirectory(dir);
 		string remote = Path.Combine(dir, "remote.json");
-		File.WriteAllText(remote, "{\"lives_recharge_totalseconds\": 1}");
+		File.WriteAllText(remote, "{\"lives_recharge_totalseconds\": 1, \"first_launch_lives\": 0}");
 		Environment.SetEnvironmentVariable("UNITY_REMOTE_SETTINGS", remote);
 		try {
 			HostGame.Start(dir);
 		} finally {
 			Environment.SetEnvironmentVariable("UNITY_REMOTE_SETTINGS", null);
 		}
-		Assert.Equal("15<size=14>/15</size>", Label);
-		Assert.Null(HostGame.Named("RechargeNowButton"));
-
-		HostGame.Exec("call LivesManager.AddLives -15");
-		Assert.Equal("0<size=14>/15</size>", Label);
+		Assert.Equal("0<size=14>/15</size>", Label);                 // a first run below the cap
 		Assert.NotNull(HostGame.Named("RechargeNowButton"));
 		HostGame.Exec("click AcceptPrivacyPolicyButton");
 		HostGame.Exec("click PlayButton");

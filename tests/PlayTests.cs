@@ -164,6 +164,12 @@ public class PlayTests
 		Assert.Equal((x, clock), (Player.localScale.x, Clock()));
 		Run("click ResumeButton", "wait 1.2");
 		Assert.True(Player.localScale.x > x && Clock() < clock);
+		Run("click PauseButton", "wait 1.2", "click PauseLevelsButton", "wait 1.2", "key escape", "wait 1.2");
+		x = Player.localScale.x;                                  // back from the level list: still paused
+		Run("wait 1");
+		Assert.True(Psm.pause && PauseStateManager.GetInstance().panel.Visible && Player.localScale.x == x);
+		Run("click ResumeButton", "wait 1.2");
+		Assert.True(Player.localScale.x > x);
 		Run("call PlayStateManager.RealPause");
 		x = Player.localScale.x;
 		Run("wait 1");

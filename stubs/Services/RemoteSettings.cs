@@ -24,15 +24,23 @@ namespace UnityEngine
                     string file = Environment.GetEnvironmentVariable("UNITY_REMOTE_SETTINGS");
                     if (!string.IsNullOrEmpty(file))
                     {
-                        using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file));
-                        foreach (JsonProperty p in doc.RootElement.EnumerateObject())
-                            values[p.Name] = p.Value.ValueKind switch
-                            {
-                                JsonValueKind.Number => p.Value.TryGetInt64(out long l) ? l : (object)p.Value.GetDouble(),
-                                JsonValueKind.True => true,
-                                JsonValueKind.False => false,
-                                _ => p.Value.ToString()
-                            };
+                        // Remote settings never throw to the game: a file that cannot be read gives no values.
+                        try
+                        {
+                            using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file));
+                            foreach (JsonProperty p in doc.RootElement.EnumerateObject())
+                                values[p.Name] = p.Value.ValueKind switch
+                                {
+                                    JsonValueKind.Number => p.Value.TryGetInt64(out long l) ? l : (object)p.Value.GetDouble(),
+                                    JsonValueKind.True => true,
+                                    JsonValueKind.False => false,
+                                    _ => p.Value.ToString()
+                                };
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogError("RemoteSettings: cannot read " + file + " (" + e.Message + "); the defaults apply");
+                        }
                     }
                 }
                 return values;
