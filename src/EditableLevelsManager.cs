@@ -28,8 +28,6 @@ public class EditableLevelButton : LevelButton
             buttonText.color = ColorManager.Instance.GetColor("locked");
         else
             buttonText.color = ColorManager.Instance.GetColor("current");
-
-        SetButtonActionParam(EventManager.TriggerEvent, "blurOff");
     }
     
     public void SetLevel()
@@ -84,7 +82,7 @@ public class EditableLevelsManager : MonoBehaviour
     /// The array length sets how many slots Start creates and which indices are valid for
     /// selectedLevel.
     /// </summary>
-    private EditableLevelButton[] levelButtons = new EditableLevelButton[10];
+    internal EditableLevelButton[] levelButtons = new EditableLevelButton[10];
     
     private void Start()
     {
@@ -96,6 +94,7 @@ public class EditableLevelsManager : MonoBehaviour
             level.localScale = Vector3.one/2f;
             EditableLevelButton editableLevelButton = level.gameObject.GetComponent<EditableLevelButton>();
             editableLevelButton.Init(i, SaveDataManager.instance.localCopyOfData.GetCustomLevel(i), this);
+            editableLevelButton.SetButtonActionParam(EventManager.TriggerEvent, "blurOff");
             // Listeners run in the order they are added: the panel slides, the slot is selected,
             // the level is decoded, and edit mode is set.
             editableLevelButton.SetButtonActionParam(panel.ToggleInNewDirection, "right");

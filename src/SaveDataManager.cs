@@ -378,6 +378,8 @@ public class SaveDataManager : MonoBehaviour
         EventManager.TriggerEvent("updateLivesText");
         EventManager.TriggerEvent("livesChanged");
         EventManager.TriggerEvent("updateAbilityGUI");
+        for (int i = 0; i < EditableLevelsManager.instance.levelButtons.Length; i++)
+            EditableLevelsManager.instance.levelButtons[i].Init(i, localCopyOfData.GetCustomLevel(i), EditableLevelsManager.instance);
         GameStatisticsManager.instance.Reset();
         Debug.Log("Reset Successfull");
     }

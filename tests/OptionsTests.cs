@@ -37,6 +37,7 @@ public class OptionsTests
 		Assert.Equal(-80f, Volume("soundTrackVol"));
 		Assert.Equal(-80f, Volume("sfxVol"));
 		Assert.Equal(new[] { "musicOff", "sfxOff", "joystick" }, new[] { Icon("Music"), Icon("Sfx"), Icon("JoystickControl") });
+		SaveDataManager.instance.SaveCustomLevelData(0, SaveData.emptyLevel.Replace("-20", "-30"), true);   // slot 1 holds a level
 
 		HostGame.Start(dir);
 		Assert.False(OptionManager.Music);
@@ -75,6 +76,14 @@ public class OptionsTests
 		Assert.False(HostGame.Find<MenuStateManager>().deletePanel.Visible);
 		HostGame.Exec("click OptionsBackButton");
 		Assert.True(SaveDataManager.instance.localCopyOfData.Music);
+		HostGame.Exec("click EditButton");
+		HostGame.Exec("wait 0.5");
+		Assert.Equal(ColorManager.Instance.GetColor("locked"), Object.FindObjectsOfType<EditableLevelButton>().First(b => b.buttonText.text == "1").buttonText.color);
+		HostGame.Exec("click Slot(Clone) 0");
+		HostGame.Exec("wait 1.1");
+		Assert.Equal(SaveData.emptyLevel, GridManager.Instance.GetGridEncoding());
+		HostGame.Exec("call GameManager.Quit");
+		HostGame.Exec("wait 1.1");
 		HostGame.Exec("call GameManager.Play");
 		Assert.Equal(0, GridManager.Instance.GetCurrentLevel());
 	}
