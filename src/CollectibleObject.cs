@@ -8,7 +8,7 @@ public class CollectibleObject : NodeObject
 	public int index;
 
 	private bool disabled;
-	private bool keepAnimate;
+	private bool keepAnimate = true;
 
 	public static Transform GetRepresentation()
 	{
@@ -48,7 +48,7 @@ public class CollectibleObject : NodeObject
 
 	void Start()
 	{
-		StartCoroutine(Animate());
+		StartCoroutine("Animate");
 	}
 
 	void Update()
@@ -65,7 +65,7 @@ public class CollectibleObject : NodeObject
 			// rises by 0.2.
 			SoundManager.SpawnSfxAudioBomb("asterisk",true).AudioSource.pitch += (GridManager.Instance.CollectedCollectibles.Count-1)*0.1f;
 			Disable();
-			StopCoroutine(Animate());
+			StopCoroutine("Animate");
 			transform.localRotation = Quaternion.identity;
 			GridManager.GetInstance().AddCollectedCollectable(index);
 			keepAnimate = false;
@@ -146,7 +146,7 @@ public class CollectibleObject : NodeObject
 		transform.localRotation = Quaternion.identity;
 		if (keepAnimate)
 		{
-			StartCoroutine(Animate());
+			StartCoroutine("Animate");
 		}
 	}
 

@@ -70,7 +70,7 @@ public class Player : MonoBehaviour {
 
     public float CurrentSpeed {
         get {
-            return Mathf.Abs(GetMovementAxis("Horizontal") + GetMovementAxis("Vertical")) / 2;
+            return (Mathf.Abs(GetMovementAxis("Horizontal")) + Mathf.Abs(GetMovementAxis("Vertical"))) / 2;
         }
     }
 
@@ -264,13 +264,13 @@ public class Player : MonoBehaviour {
 
         if (transform.localScale.y < 0.1f) {
             if (transform.localScale.y >= 0f) {
-                renderItem.localScale = new Vector3(transform.localScale.x, 0.1f, 0.5f);
+                renderItem.localScale = new Vector3(renderItem.localScale.x, 0.1f, 0.5f);
             }
         }
 
         if (transform.localScale.y > -0.1f) {
             if (transform.localScale.y < 0f) {
-                renderItem.localScale = new Vector3(transform.localScale.x, -0.1f, 0.5f);
+                renderItem.localScale = new Vector3(renderItem.localScale.x, -0.1f, 0.5f);
             }
         }
     }

@@ -134,7 +134,7 @@ public class RectCollidable : Collidable
             }
             else
             {
-                retVal += Vector3.right * otherScale.x;
+                retVal += Vector3.left * otherScale.x;
             }
         }
 
@@ -158,7 +158,7 @@ public class RectCollidable : Collidable
             }
             else
             {
-                retVal += Vector3.up * otherScale.y;
+                retVal += Vector3.down * otherScale.y;
             }
         }
         return retVal;
@@ -166,8 +166,8 @@ public class RectCollidable : Collidable
 
     public override float GetSmallestDistanceFromEdge(Vector3 pivot)
     {
-        float xDiff = Mathf.Max(Mathf.Abs(collidablePosition.x - pivot.x) - size.x, 0);
-        float yDiff = Mathf.Max(Mathf.Abs(collidablePosition.y - pivot.y) - size.y, 0);
+        float xDiff = Mathf.Max(Mathf.Abs(collidablePosition.x - pivot.x) - size.x/2, 0);
+        float yDiff = Mathf.Max(Mathf.Abs(collidablePosition.y - pivot.y) - size.y/2, 0);
         return xDiff * xDiff + yDiff * yDiff;
     }
 }

@@ -849,10 +849,12 @@ public class Tweening : MonoBehaviour {
 	}	
 	
 	public static float EaseOutExpoTween (float t, float b, float c, float d) {
+		if (t == d) return b + c;
 		return c * ( -Mathf.Pow( 2, -10 * t/d ) + 1 ) + b;
 	}
 
 	public static float EaseInOutExpoTween (float t, float b, float c, float d) {
+		if (t == d) return b + c;
 		t /= d/2;
 		if (t < 1) return c/2 * Mathf.Pow( 2, 10 * (t - 1) ) + b;
 		t--;

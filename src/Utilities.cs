@@ -253,7 +253,7 @@ public class Utilities : MonoBehaviour {
 		float axis = 0.0f;
 		if (GetAccelerometer().x > 0.0f)
 			axis = 1.0f;
-		else if (Input.acceleration.x < 0.0f)
+		else if (GetAccelerometer().x < 0.0f)
 			axis = -1.0f;
 		else
 			axis = 0.0f;
@@ -264,7 +264,7 @@ public class Utilities : MonoBehaviour {
 		float axis = 0.0f;
 		if (GetAccelerometer().y > 0.0f)
 			axis = 1.0f;
-		else if (Input.acceleration.y < 0.0f)
+		else if (GetAccelerometer().y < 0.0f)
 			axis = -1.0f;
 		else
 			axis = 0.0f;
@@ -411,7 +411,7 @@ public class Utilities : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Starts at intensity 0.5 and drops 0.25 each frame for 0.15 seconds.
+	/// Starts at intensity 0.5 and drops 0.25 each frame until it reaches 0 or 0.15 seconds pass.
 	/// </summary>
 	public void BaseScreenShake(){
 		ScreenShake (0.15f, 0.25f, 0.5f);
@@ -459,7 +459,7 @@ public class Utilities : MonoBehaviour {
 	/// the local origin assumes the main camera rests at local zero.
 	/// </summary>
 	IEnumerator ScreenShakeCoroutine(float shakeTime, float shakeDecay, float shakeIntensity){
-		while (shakeTime > 0.0f) {
+		while (shakeTime > 0.0f && shakeIntensity > 0.0f) {
 			Camera.main.transform.localPosition = Vector3.zero;
 			Camera.main.transform.localPosition = UnityEngine.Random.insideUnitSphere * shakeIntensity;
 			shakeIntensity -= shakeDecay;

@@ -148,6 +148,34 @@ public class EditorTests
 	}
 
 	[Fact]
+	public void BlocksBesideTheStartStopADragTowardThem()
+	{
+		HostGame.Start(NewDir());
+		OpenSlot(0);
+		// Start (5,5) and end (1,1), so the player starts facing left and down; blocks on (6,5) and (5,6).
+		char[] cells = SaveData.emptyLevel.Substring(0, 198).ToCharArray();
+		(cells[11], cells[55], cells[169]) = ('3', '2', '1');
+		Run("call UniClipboard.SetText " + new string(cells) + "-11-910-65/65/2-56/56/2-60", "click LoadLevelButton",
+			"call OptionManager.ToggleJoystickControl", "call EditLevelStateManager.Play", "wait 1");
+		Transform player = PlayStateManager.instance.player.transform;
+		var blocks = Collidable.collidables.Where(c => c.GetComponent<BlockGridEntity>()).ToList();
+		Assert.Equal(2, blocks.Count);                    // 1.8 wide in the first levels: the start is 0.1 from each
+		Assert.All(blocks, b => Assert.Equal(0.01f, b.GetSmallestDistanceFromEdge(player.position), 4));
+		Run("touch 1 9", "wait 0.05", "touch 9 9");       // a long drag right turns the shape over toward a block
+		for (int i = 0; i < 6; i++) {
+			Run("wait 0.03");
+			Assert.True(player.localScale.x >= -0.1f, "x " + player.localScale.x);
+		}
+		Run("release", "wait 0.1", "touch 5 1", "wait 0.05", "touch 5 9");
+		for (int i = 0; i < 6; i++) {
+			Run("wait 0.03");
+			Assert.True(player.localScale.y >= -0.1f, "y " + player.localScale.y);
+		}
+		Assert.Equal(0.1f, player.localScale.x, 3);
+		Assert.Equal(0.1f, player.localScale.y, 3);
+	}
+
+	[Fact]
 	public void EditorToolsPlaceTheirNodeAnywhereInside()
 	{
 		HostGame.Start(NewDir());

@@ -200,6 +200,8 @@ public class ScreenHelperTests
 		Assert.Equal(0f, fade.color.a);
 		HostGame.Exec("call EventManager.TriggerEvent shake");
 		Assert.NotEqual(Vector3.zero, Camera.main.transform.localPosition);
+		HostGame.Exec("wait 0.1");
+		Assert.Equal(Vector3.zero, Camera.main.transform.localPosition);   // faded out, not growing again
 		HostGame.Exec("wait 0.3");
 		Assert.Equal(Vector3.zero, Camera.main.transform.localPosition);
 

@@ -210,5 +210,6 @@ public class PlayTests
 		Assert.True(Player.localScale.y > y + 0.3f);
 		Run("tilt 0 0", "wait 0.3");
 		Assert.True(Player.localScale.y < y + 0.3f);
+		Assert.Contains("= -1", HostGame.Exec("call Utilities.GetVerticalAxisRaw"));   // below the neutral tilt
 	}
 }
