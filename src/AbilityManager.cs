@@ -188,6 +188,7 @@ public class AbilityManager : MonoBehaviour {
     {
         infinityShopPanel.HidePanel();
         immortalityShopPanel.HidePanel();
+        fadeImage.raycastTarget = false;
         PlayStateManager.instance.GetComponent<Panel>().ShowPanel();
         PlayStateManager.instance.Pause(false);
         StartMoveDownCameraCoroutine();

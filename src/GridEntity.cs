@@ -161,7 +161,7 @@ public abstract class GridEntity : MonoBehaviour
         }
         newEncoding = newEncoding.Remove(newEncoding.Length-1);
         Debug.Log(newEncoding + string.Empty + GridManager.Instance.gridObject.GetGridEntities().Contains(newEncoding));
-        if (GridManager.Instance.gridObject.GetGridEntities().Contains(newEncoding)) {
+        if (newEncoding != gridEntityEncoding && GridManager.Instance.gridObject.GetGridEntities().Contains(newEncoding)) {
             RemoveGridEntity();
         } else {
             transform.position = newCenter;

@@ -57,7 +57,7 @@ public class GridObject : MonoBehaviour {
 
 	public NodeObject GetNodeObject(int index) {
 		try {
-			return nodeObjects[index % width, index % height];
+			return nodeObjects[index % width, index / width];
 		} catch (Exception e) {
 			Debug.LogError(e);
 			return null;
@@ -142,9 +142,9 @@ public class GridObject : MonoBehaviour {
 	}
 
 	public void SetActiveNodesTableItem(Vector2 index, int nodeType) {
-		// Only three collectables (type 5) are counted; replacing one with another type lowers the
-		// count.
-		if(collectableInGrid < 3 && nodeType == 5) collectableInGrid ++;
+		// Only three collectables (type 5) are counted; a cell that already holds one is not counted
+		// again, and replacing one with another type lowers the count.
+		if(collectableInGrid < 3 && nodeType == 5 && activeNodesTable[(int)index.x + (int)index.y * 10] != 5) collectableInGrid ++;
 		// Indexes with a row stride of 10 while the grid is 11 wide, unlike GenerateGridObject's
 		// first write.
 		if(nodeType != 5 && activeNodesTable[(int)index.x + (int)index.y * 10] == 5) collectableInGrid --;
@@ -231,9 +231,9 @@ public class GridObject : MonoBehaviour {
 		int x = (int)position.x;
 		int y = (int)position.y;
 		List<NodeObject> listOfObjects = new List<NodeObject>();
-		// Scans from -range to range + 1, so the window is one cell wider on the positive side.
-		for(int i = -range; i <= range + 1; i++) {
-			for(int j = -range; j <= range + 1; j++) {
+		// Scans from -range to range on both axes.
+		for(int i = -range; i <= range; i++) {
+			for(int j = -range; j <= range; j++) {
 				if(x + i < nodeObjects.GetLength(0) && x + i >= 0 && y + j < nodeObjects.GetLength(1) && y + j >= 0) {
 					if(nodeObjects[x + i, y + j].GetType() == type) {
 						listOfObjects.Add(nodeObjects[x + i, y + j]);

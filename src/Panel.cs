@@ -298,7 +298,8 @@ public class Panel : MonoBehaviour
     
     public void ResetMovement()
     {
-        StopCoroutine("TweenPanel");
+        StopAllCoroutines();
+        moving = false;
         rectTransform.anchoredPosition = endPosition;
         MovePanel();
     }

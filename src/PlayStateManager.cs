@@ -716,8 +716,9 @@ public class PlayStateManager : StateManager
         int instruction = 0;
 
         startCountDownButtons.ShowPanel();
-        // The handler removes itself, so cancelling works once per countdown. An early exit can
-        // leave it subscribed.
+        // The handler removes itself, so cancelling works once per countdown. One that an earlier
+        // countdown left subscribed by ending without a cancel is removed first.
+        EventManager.StopListening("canceled321ToMenu");
         EventManager.StartListening("canceled321ToMenu", 
             delegate()
             {

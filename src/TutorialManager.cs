@@ -26,9 +26,9 @@ public class TutorialManager : MonoBehaviour
         }
         else if (instance != this)
         {
-            // Removes only this component from a duplicate; the rest of Awake still runs and
-            // subscribes this copy to events.
+            // Removes only this component from a duplicate, which then subscribes to nothing.
             Destroy(this);
+            return;
         }
 
         tutorials = new Dictionary<int, Tutorial>();

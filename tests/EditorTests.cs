@@ -126,6 +126,8 @@ public class EditorTests
 		Touch(3, 14, 0.7f, 3, 15);                        // the block moves up a row
 		Touch(7, 5, 0.7f, 3, 5, 0, 5);                    // the fast zone dropped off the board
 		Assert.EndsWith("-3A/4C/0-3F/4F/2-7E/8F/3/1-20", Code);
+		Touch(3, 10, 0.7f);                               // the slow zone dropped where it was stays
+		Assert.EndsWith("-3A/4C/0-3F/4F/2-7E/8F/3/1-20", Code);
 	}
 
 	[Fact]
@@ -178,6 +180,7 @@ public class EditorTests
 		Assert.IsType<SwitchObject>(GridManager.Instance.GetNodeObject(new Vector3(7, 4)));
 		Assert.Equal((new Vector2(9, 16), 2), (grid.endPosition, grid.GetGridEntitiesInGame().Count));
 		Assert.IsType<LockGridEntity>(grid.GetGridEntitiesInGame()[1]);
+		Assert.Same(grid.NodeObjects[1, 1], grid.GetNodeObject(12));   // a flat index counts row by row
 	}
 
 	[Fact]

@@ -244,6 +244,19 @@ public class ScreenHelperTests
 	}
 
 	[Fact]
+	public void ResettingAPanelMidSlidePutsItBackWhereItStarted()
+	{
+		HostGame.Start(Path.Combine(Path.GetTempPath(), "tilt-panel-" + Path.GetRandomFileName()));
+		Panel menu = MenuStateManager.instance.panel;
+		Vector2 start = ((RectTransform)menu.transform).anchoredPosition;
+		menu.HidePanel();
+		HostGame.Exec("wait 0.3");
+		menu.ResetMovement();
+		HostGame.Exec("wait 1");
+		Assert.Equal((true, false, start), (menu.Visible, menu.Moving, ((RectTransform)menu.transform).anchoredPosition));
+	}
+
+	[Fact]
 	public void HideOnEventTriggerHidesOnceAndThenStopsListening()
 	{
 		HostGame.Start(Path.Combine(Path.GetTempPath(), "tilt-hide-" + Path.GetRandomFileName()));

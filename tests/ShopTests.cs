@@ -101,6 +101,7 @@ public class PowerUpTests
 		Assert.False(ShopSession.Visible("InfinityShopPanel"));
 		Assert.True(ShopSession.Visible("PlayUI"));
 		Assert.False(PlayStateManager.instance.pause);
+		Assert.False(AbilityManager.instance.fadeImage.raycastTarget);   // the cleared overlay lets taps through
 		// The grid was rebuilt more than once: only live killers still listen for immortality.
 		var events = (Dictionary<string, UnityAction>)typeof(EventManager).GetField("events", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		var killers = events["activateImmortalityAbility"].GetInvocationList().Select(d => d.Target).OfType<KillerObject>().ToList();
