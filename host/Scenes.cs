@@ -189,10 +189,10 @@ public static class Scenes
 		sound.fastSnapShot = new AudioMixerSnapshot(mixer, "Fast");
 		sound.normalSnapshotTimeToReach = sound.slowSnapshotTimeToReach = sound.fastSnapshotTimeToReach = 0.5f;
 
-		// Daily reward wheel entries: one per ItemTypes, LIFE last (GetRemoteSettings fills by index).
+		// Daily reward wheel entries: one per ItemTypes, in its order.
 		reward.rewardProbabilities = new List<Reward> {
-			Rew(ItemTypes.CREDIT, true, 75, 100, 300), Rew(ItemTypes.REVIVE, false, 18, 1, 3),
-			Rew(ItemTypes.TIME, false, 5, 1, 2), Rew(ItemTypes.IMMORTALITY, false, 2, 1, 1), Rew(ItemTypes.LIFE, false, 10, 1, 5) };
+			Rew(ItemTypes.CREDIT, true, 75, 100, 300), Rew(ItemTypes.LIFE, false, 10, 1, 5), Rew(ItemTypes.REVIVE, false, 18, 1, 3),
+			Rew(ItemTypes.TIME, false, 5, 1, 2), Rew(ItemTypes.IMMORTALITY, false, 2, 1, 1) };
 
 		// Shop items and their buttons.
 		store.storeItemDataList = new List<StoreItemData> {

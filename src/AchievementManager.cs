@@ -12,6 +12,7 @@ public class AchievementManager : MonoBehaviour
     public Achievement[] achievements;
     private static AchievementManager instance;
     private Dictionary<string, List<Achievement>> achievementDictionary;
+    private HashSet<string> unlockedAchievements = new HashSet<string>();
 
     public static AchievementManager Instance
     {
@@ -89,9 +90,8 @@ public class AchievementManager : MonoBehaviour
                 achievement.name += condition.statistic + operatorString + condition.quantity.ToString("n0") + " - ";
             }
 
-            // Drops the trailing " - " separator; with no conditions it removes the ": " after the
-            // ID plus its last character instead.
-            achievement.name = achievement.name.Remove((achievement.name.Length - 3));
+            // Drops the trailing " - " separator, or with no conditions the ": " after the ID.
+            achievement.name = achievement.name.Remove(achievement.name.Length - (achievement.conditions.Count > 0 ? 3 : 2));
         }
     }
 
@@ -158,8 +158,8 @@ public class AchievementManager : MonoBehaviour
         {
             foreach (var achievement in achievementDictionary[key])
             {
-                // LoadAchievements reports through a callback, so this result is only true if that
-                // callback has already run before returning.
+                // LoadAchievements reports through a callback, so this result is true once a load has
+                // answered, in this call or an earlier one.
                 if (!IsAchievementUnlocked(achievement.achievementID))
                 {
                     if (CheckCondition(achievement))
@@ -182,8 +182,6 @@ public class AchievementManager : MonoBehaviour
             return false;
         }
 
-        bool completed = false;
-
         Social.LoadAchievements(achievements =>
         {
             if (achievements.Length > 0)
@@ -192,9 +190,9 @@ public class AchievementManager : MonoBehaviour
 
                 foreach (var achievement in achievements)
                 {
-                    if (achievement.id == achievementID)
+                    if (achievement.completed)
                     {
-                        completed = achievement.completed;
+                        unlockedAchievements.Add(achievement.id);
                     }
                 }
             }
@@ -204,7 +202,7 @@ public class AchievementManager : MonoBehaviour
             }
         });
 
-        return completed;
+        return unlockedAchievements.Contains(achievementID);
     }
 
     private bool CheckCondition(Achievement achievement)
@@ -232,8 +230,8 @@ public class AchievementManager : MonoBehaviour
     private int CheckProgress(Achievement achievement)
     {
         // Each condition contributes an equal share. Example with two conditions: statistic 30 of
-        // 60 adds 50 / 2 = 25. Integer division truncates, and a statistic above its target pushes
-        // the sum past 100 before clamping.
+        // 60 adds 50 / 2 = 25. Integer division truncates, and a statistic above its target counts
+        // as 100. Only called while the conditions are unmet, so the result stays below 100.
         int progress = 0; //checks the % of the condition completion
 
         foreach (var condition in achievement.conditions)
@@ -246,9 +244,9 @@ public class AchievementManager : MonoBehaviour
 
             switch (condition.function)
             {
-                case Function.EQUAL: progress += (GameStatisticsManager.GetStatistic(condition.statistic) * 100 / condition.quantity) / achievement.conditions.Count; break;
-                case Function.GREATER: progress += (GameStatisticsManager.GetStatistic(condition.statistic) * 100 / condition.quantity) / achievement.conditions.Count; break;
-                case Function.GREATEREQUAL: progress += (GameStatisticsManager.GetStatistic(condition.statistic) * 100 / condition.quantity) / achievement.conditions.Count; break;
+                case Function.EQUAL: progress += Mathf.Clamp(GameStatisticsManager.GetStatistic(condition.statistic) * 100 / condition.quantity, 0, 100) / achievement.conditions.Count; break;
+                case Function.GREATER: progress += Mathf.Clamp(GameStatisticsManager.GetStatistic(condition.statistic) * 100 / condition.quantity, 0, 100) / achievement.conditions.Count; break;
+                case Function.GREATEREQUAL: progress += Mathf.Clamp(GameStatisticsManager.GetStatistic(condition.statistic) * 100 / condition.quantity, 0, 100) / achievement.conditions.Count; break;
                 // Less-than conditions have no measurable progress, so they add nothing.
                 case Function.LESS: progress += 0; break;
                 case Function.LESSEQUAL: progress += 0; break;
@@ -257,6 +255,6 @@ public class AchievementManager : MonoBehaviour
             }
         }
 
-        return progress;
+        return Mathf.Clamp(progress, 0, 99);
     }
 }

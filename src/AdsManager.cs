@@ -100,7 +100,7 @@ public class AdsManager : MonoBehaviour
 		// The time is stored as a local-time string and parsed back below. Both the write and
 		// DateTime.Parse use the current culture.
 		if (!PlayerPrefs.HasKey("timeOfLastLastDoubleAsteriskAd"))
-			PlayerPrefs.SetString("timeOfLastLastDoubleAsteriskAd", DateTime.Now.AddSeconds(-timeBetweenTimedAds).ToString());
+			PlayerPrefs.SetString("timeOfLastLastDoubleAsteriskAd", DateTime.Now.AddSeconds(-timeBetweenDoubleAsteriskAd).ToString());
 
 		timeOfLastLastDoubleAsteriskAd = DateTime.Parse(PlayerPrefs.GetString("timeOfLastLastDoubleAsteriskAd"));
 	}

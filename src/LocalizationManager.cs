@@ -123,6 +123,7 @@ public class LocalizationManager : MonoBehaviour
 		while (!reader.isDone) { }
 
 		string dataAsJson = reader.text;
+		reader.Dispose();
 
 		LocalizationData loadedData = JsonUtility.FromJson<LocalizationData>(dataAsJson);
 

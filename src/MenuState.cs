@@ -52,6 +52,8 @@ public class MenuState : FSMState
                 AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                 AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
                 activity.Call<bool>("moveTaskToBack", true);
+                activity.Dispose();
+                unityPlayer.Dispose();
             }
         }
     }

@@ -318,8 +318,7 @@ public class RemoteSettingsManager : MonoBehaviour
             // The handler is subscribed only in this branch, so when settings were already cached
             // at startup, later remote updates do not refresh these values.
             RemoteSettings.Updated += HandleRemoteSettings;
-            // Ready reports only whether settings were cached at Awake. HandleRemoteSettings never
-            // sets it, so it stays false even after an update is applied.
+            // Ready stays false until HandleRemoteSettings applies an update.
             Ready = false;
         } else {
             Ready = true;
@@ -396,5 +395,6 @@ public class RemoteSettingsManager : MonoBehaviour
         Remote_shopImmortalityTier1Price = RemoteSettings.GetInt("shop_immortality_tier1_price", shopImmortalityTier1Price);
         Remote_shopImmortalityTier2Price = RemoteSettings.GetInt("shop_immortality_tier2_price", shopImmortalityTier2Price);
         Remote_shopImmortalityOutsideTierPrice = RemoteSettings.GetInt("shop_immortality_outside_tier_price", shopImmortalityOutsideTierPrice);
+        Ready = true;
     }
 }

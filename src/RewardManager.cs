@@ -246,8 +246,8 @@ public class RewardManager : MonoBehaviour
             yield return null;
         }
 
-        // Assignments go through the index in list order; entries of other types are skipped
-        // without advancing it.
+        // Assignments go through the index in list order; entries of other types keep their
+        // values but still advance it.
         int index = 0;    //it's used to make sure that the change of values is done in the correct order, since there will be a reordering
 
         foreach (var reward in rewardProbabilities)
@@ -283,6 +283,7 @@ public class RewardManager : MonoBehaviour
                     break;
 
                 default:
+                    index++;
                     break;
             }
         }

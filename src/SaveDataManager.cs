@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System;
 
@@ -519,7 +520,18 @@ public class SaveDataManager : MonoBehaviour
         }
         BinaryFormatter bf = new BinaryFormatter();
         FileStream file = File.Open(Application.persistentDataPath + "/save.binary", FileMode.Open);
-        localCopyOfData = (SaveData)bf.Deserialize(file);
+        try
+        {
+            localCopyOfData = (SaveData)bf.Deserialize(file);
+        }
+        catch (SerializationException)
+        {
+            // A save cut short or from an incompatible version cannot be read; a first run's
+            // save replaces it.
+            file.Close();
+            File.Delete(Application.persistentDataPath + "/save.binary");
+            SaveData();
+        }
         file.Close();
     }
 }

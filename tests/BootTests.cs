@@ -17,4 +17,16 @@ public class BootTests
 		HostGame.Exec("call GameManager.AcceptPrivacyPolicy");
 		Assert.Equal(1, PlayerPrefs.GetInt("privacyPolicy"));
 	}
+
+	[Fact]
+	public void ASaveCutShortStartsOverAsAFirstRun()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "tilt-boot-" + Path.GetRandomFileName());
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "save.binary"), "");   // the app was closed while writing it
+		HostGame.Start(dir);
+		Assert.Contains("sensitivity 3", HostGame.Exec("show"));
+		Assert.Equal(15, SaveDataManager.instance.GetLivesAvailable());
+		Assert.NotEqual(0, new FileInfo(Path.Combine(dir, "save.binary")).Length);
+	}
 }

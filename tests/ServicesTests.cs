@@ -69,6 +69,24 @@ public class ServicesTests
 	}
 
 	[Fact]
+	public void AchievementsUnlockOnlyWhenTheirConditionsHold()
+	{
+		HostGame.Start(NewDir());
+		Achievement start = AchievementManager.Instance.achievements[0];   // timesWon >= 1
+		start.conditions.Add(new Condition { statistic = "reviveUsed", function = Function.GREATEREQUAL, quantity = 1 });
+		Run("call AchievementManager.IncrementStatistic timesWon");
+		Assert.Contains("Reporting progress 50 for achievement " + start.achievementID, Run("call AchievementManager.IncrementStatistic timesWon"));
+		Assert.False(Completed(start.achievementID));   // timesWon past its target does not make up for reviveUsed
+
+		start.conditions.RemoveAt(1);
+		start.conditions[0] = new Condition { statistic = "timesWon", function = Function.GREATER, quantity = 3 };
+		Run("call AchievementManager.IncrementStatistic timesWon");
+		Assert.False(Completed(start.achievementID));   // 3 is not above 3
+		Run("call AchievementManager.IncrementStatistic timesWon");
+		Assert.True(Completed(start.achievementID));
+	}
+
+	[Fact]
 	public void LeaderboardReportsListsAndShowsScoresOnlyWhenSignedIn()
 	{
 		HostGame.Start(NewDir());

@@ -161,6 +161,10 @@ public class RewardWheelTests
 		ShopSession.Run("click RewardButton");
 		ShopSession.Run("wait 1.5");
 		var reward = HostGame.Find<RewardManager>();
+		// The remote odds and ranges land on their own entries; the life entry keeps the scene's.
+		var odds = reward.rewardProbabilities.ToDictionary(r => r.type, r => (r.probability, r.minRewardValue, r.maxRewardValue));
+		Assert.Equal((10f, 1, 5), odds[ItemTypes.LIFE]);
+		Assert.Equal((18f, 1, 3), odds[ItemTypes.REVIVE]);
 		int before = ShopManager.CreditsAvailable + LivesManager.LivesAvailable + ShopSession.Save.GetReviveAbilitiesAvailable()
 			+ ShopSession.Save.GetTimeAbilitiesAvailable() + ShopSession.Save.GetImmortalityAbilitiesAvailable();
 		Assert.Null(HostGame.Named("SecondRewardButton"));
