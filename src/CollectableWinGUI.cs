@@ -110,7 +110,7 @@ public class CollectableWinGUI : MonoBehaviour {
                         if(bombC == null && !bombCSpawned) {
                             if(index > i)
                                 childStarBursts[i].SetTrigger("play");
-                            bombB = SoundManager.SpawnSfxAudioBomb(index > 0 ? "asterisk_win_panel" : "asterisk_missed_win_panel", true);
+                            bombC = SoundManager.SpawnSfxAudioBomb(index > 0 ? "asterisk_win_panel" : "asterisk_missed_win_panel", true);
                             bombCSpawned = true;
                         }
                     }
@@ -182,9 +182,8 @@ public class CollectableWinGUI : MonoBehaviour {
                             bombCSpawned = true;
                         }
                     }
-                    // Uses the elapsed time without the per-star offset, so all stars scale on the
-                    // same curve.
-                    float normalizedTime = Mathf.Clamp(1 - Mathf.Abs(elapsedTime * 2 - 1), 0, 1) * .5f;
+                    // Each star scales on the same curve from its own start, as in the win animation.
+                    float normalizedTime = Mathf.Clamp(1 - Mathf.Abs((elapsedTime - .5f * i) * 2 - 1), 0, 1) * .5f;
                     childs[i].transform.localScale = Tweening.TweenVector(normalizedTime, Vector3.one, Vector3.one * 1.5f, .5f, resizeTween, resizeEase);
                     childs[i].transform.localRotation = Tweening.TweenQuaternion(Mathf.Clamp(elapsedTime - .5f * i, 0, .75f), Quaternion.identity, Quaternion.Euler(0, 0, -240), .75f, Tween.LINEAR, Ease.IN);
                     childs[i].material.SetFloat("_Cutoff", Tweening.TweenFloat(Mathf.Clamp(elapsedTime - .5f * i, 0, 1), 1f, .1f, duration - 1, cutOffTween, cutOffEase));

@@ -19,6 +19,10 @@ public class ColorSelectorCameraBackground : MonoBehaviour {
         ChangeColor();
     }
 
+    private void OnDestroy() {
+        ColorManager.Instance.changeColor -= ChangeColor;
+    }
+
     void ChangeColor() {
         Color temp = ColorManager.Instance.GetColor(key);
         Camera.main.backgroundColor = temp;

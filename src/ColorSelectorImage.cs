@@ -20,6 +20,10 @@ public class ColorSelectorImage : MonoBehaviour {
         ChangeColor();
     }
 
+    private void OnDestroy() {
+        ColorManager.Instance.changeColor -= ChangeColor;
+    }
+
     void ChangeColor() {
         Image sprite = GetComponent<Image>();
         Color temp = Color.magenta;

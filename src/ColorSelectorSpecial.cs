@@ -22,6 +22,10 @@ public class ColorSelectorSpecial : MonoBehaviour {
         ChangeColor();
     }
 
+    private void OnDestroy() {
+        ColorManager.Instance.changeColor -= ChangeColor;
+    }
+
     void ChangeColor() {
         // Image.material may be shared, so these values can affect every Image using the same
         // material.

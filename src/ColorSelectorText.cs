@@ -20,6 +20,10 @@ public class ColorSelectorText : MonoBehaviour {
         ChangeColor();
     }
 
+    private void OnDestroy() {
+        ColorManager.Instance.changeColor -= ChangeColor;
+    }
+
     void ChangeColor() {
         Text sprite = GetComponent<Text>();
         Color temp;

@@ -293,6 +293,8 @@ public class SoundManager : MonoBehaviour
         // Queued samples go through the Music group, so they follow the music volume and
         // snapshots.
         audioBomb.SetOutputMixerGroup("Music");
+        // A pooled bomb may have been a sound effect, which bypasses reverb zones.
+        audioBomb.AudioSource.bypassReverbZones = false;
 
         instance.audioQueue.Enqueue(audioBomb);
 
@@ -434,7 +436,7 @@ public class SoundManager : MonoBehaviour
                     Mathf.Lerp(maxOverlapTime, minOverlapTime, audioQueue.Peek().playerVelocity))
                 {
                     yield return new WaitForSeconds(
-                        Mathf.Lerp(maxOverlapTime, minOverlapTime, currentAudioBomb.playerVelocity) -
+                        Mathf.Lerp(maxOverlapTime, minOverlapTime, audioQueue.Peek().playerVelocity) -
                         (Time.time - time));
                 }
             }

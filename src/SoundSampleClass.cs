@@ -26,7 +26,7 @@ public class SoundSampleClass
             {
                 // Same bag shuffle as in SoundSampleList. Because random is seeded per level in
                 // Init, the order is fixed for each level.
-                audioClipBag.Insert(Random.Range(0, audioClipBag.Count - 1), audioClip);
+                audioClipBag.Insert(Random.Range(0, audioClipBag.Count + 1), audioClip);
             }
         }
 

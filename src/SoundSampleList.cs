@@ -38,9 +38,9 @@ public class SoundSampleList
         {
             foreach (AudioClip audioClip in audioClips)
             {
-                // Range on ints excludes the top value, so with Count-1 the clip is never put at
-                // the end. When the bag is empty or has one clip, the index is always 0.
-                audioClipBag.Insert(Random.Range(0, audioClipBag.Count - 1), audioClip);
+                // Range on ints excludes the top value, so with Count+1 the clip may go anywhere
+                // in the bag, the end included.
+                audioClipBag.Insert(Random.Range(0, audioClipBag.Count + 1), audioClip);
             }
         }
 

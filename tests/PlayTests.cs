@@ -98,6 +98,21 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void SampleBagsDealTheirClipsInShuffledOrder()
+	{
+		HostGame.Start(NewDir());
+		Play(0);
+		// The scene's clips are named sample<class>_<n>; in node order each class deals its three, then refills.
+		var dealt = GridManager.Instance.GetAllNodes().Select(n => n.soundSample.name.Split('_')).GroupBy(s => s[0])
+			.Select(g => g.Select(s => s[1]).Chunk(3).Where(c => c.Length == 3).Select(c => string.Concat(c)).Distinct().Count());
+		Assert.Contains(dealt, orders => orders > 1);
+		var list = HostGame.Find<SoundManager>().soundSampleList;   // the scene plays by class, so drawn here
+		int n = list.audioClips.Count;
+		var lastOfEachBag = Enumerable.Range(0, 4 * n).Select(_ => list.GetNextClip()).Where((c, i) => i % n == n - 1).ToList();
+		Assert.Contains(lastOfEachBag, c => c != list.audioClips[0]);
+	}
+
+	[Fact]
 	public void AKeyOpensOnlyItsColourAndAKillerEndsTheRun()
 	{
 		HostGame.Start(NewDir());
