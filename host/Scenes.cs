@@ -146,7 +146,7 @@ public static class Scenes
 
 		// Percentage bubble: a world-space canvas that follows the player's far corner.
 		var pm = Ui<PercentageManager>("PercentageBubble", null);
-		pm.transform.localScale = Vector3.one * 0.01f;
+		pm.transform.localScale = Vector3.one * 0.02f;
 		pm.distanceFromCorner = new Vector2(0.2f, 0.2f);
 		pm.pointer = (RectTransform)Img("Pointer", pm.transform).transform;
 		pm.percentageText = Txt("Percentage", pm.transform);

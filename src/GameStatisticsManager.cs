@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 public class GameStatisticsManager : MonoBehaviour
@@ -75,7 +76,18 @@ public class GameStatisticsManager : MonoBehaviour
         }
         BinaryFormatter bf = new BinaryFormatter();
         FileStream file = File.Open(Application.persistentDataPath + "/statistics.binary", FileMode.Open);
-        localCopyOfData = (StatisticData)bf.Deserialize(file);
+        try
+        {
+            localCopyOfData = (StatisticData)bf.Deserialize(file);
+        }
+        catch (SerializationException)
+        {
+            // A file cut short or from an incompatible version cannot be read; new statistics
+            // replace it.
+            file.Close();
+            File.Delete(Application.persistentDataPath + "/statistics.binary");
+            SaveData();
+        }
         file.Close();
     }
 

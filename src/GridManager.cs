@@ -46,8 +46,8 @@ public class GridManager : MonoBehaviour {
 	}
 
 	public NodeObject[] GetAllNodes() {
-		// GetNodeObject(int) maps index to (index % 11, index % 18), so this array can hold
-		// repeats and does not cover every cell.
+		// GetNodeObject(int) maps index to (index % 11, index / 11), so this array holds every
+		// cell once, row by row.
 		NodeObject[] nodeObjects = new NodeObject[gridObject.GetWidth() * gridObject.GetHeight()];
 		for(int i = 0; i < nodeObjects.Length; i++) {
 			nodeObjects[i] = gridObject.GetNodeObject(i);

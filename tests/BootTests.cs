@@ -24,9 +24,12 @@ public class BootTests
 		string dir = Path.Combine(Path.GetTempPath(), "tilt-boot-" + Path.GetRandomFileName());
 		Directory.CreateDirectory(dir);
 		File.WriteAllText(Path.Combine(dir, "save.binary"), "");   // the app was closed while writing it
+		File.WriteAllText(Path.Combine(dir, "statistics.binary"), "");
 		HostGame.Start(dir);
 		Assert.Contains("sensitivity 3", HostGame.Exec("show"));
 		Assert.Equal(15, SaveDataManager.instance.GetLivesAvailable());
 		Assert.NotEqual(0, new FileInfo(Path.Combine(dir, "save.binary")).Length);
+		Assert.Equal(0, GameStatisticsManager.GetStatistic("timesWon"));
+		Assert.NotEqual(0, new FileInfo(Path.Combine(dir, "statistics.binary")).Length);
 	}
 }

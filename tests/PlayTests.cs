@@ -137,6 +137,7 @@ public class PlayTests
 		Run("tilt 0 1", "wait 2", "tilt 0 0", "wait 3");
 		Assert.True(Psm.winPanel.Visible || Psm.preWinPanel.Visible);
 		Assert.Equal((1f, 14f), (Player.position.x, Player.position.y));   // snapped onto the end anchor
+		Assert.Equal(Vector3.zero, HostGame.Find<PercentageManager>().transform.localScale);   // the fill bubble shrank
 		Assert.Equal((300, 300), (SaveDataManager.instance.GetCreditsAvailable(), Psm.WinCreditsDifference));
 		Assert.Equal(1, SaveDataManager.instance.localCopyOfData.MaxUnlockedLevel);
 		Run("call PlayStateManager.Replay");

@@ -97,6 +97,7 @@ namespace UnityEngine
     // No renderer here: blits do nothing.
     public static class Graphics
     {
+        public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 }
