@@ -83,24 +83,14 @@ public class LevelSelectTests
 	}
 
 	[Fact]
-	public void ASecondTutorialManagerListensToNothing()
-	{
-		StartWithProgress(0, 0);
-		var copy = new GameObject("TutorialManager");
-		copy.SetActive(false);
-		copy.AddComponent<TutorialManager>().tutorialItems = new TutorialItem[0];
-		copy.SetActive(true);
-		HostGame.Exec("call GameManager.Play");
-		HostGame.Exec("wait 4");
-		Assert.True(TutorialShown("Tutorial0"));
-		Assert.False(Counting());   // the copy, with no tutorials, would start the game at once
-	}
-
-	[Fact]
 	public void TutorialWaitsForATapOnANewLevelAndEndsWithTheGame()
 	{
 		StartWithProgress(0, 0);
 		var tips = HostGame.Find<TipsTricks>();
+		var copy = new GameObject("TutorialManager");   // a second manager, with no tutorials, listens to nothing
+		copy.SetActive(false);
+		copy.AddComponent<TutorialManager>().tutorialItems = new TutorialItem[0];
+		copy.SetActive(true);
 		HostGame.Exec("call GameManager.Play");
 		HostGame.Exec("wait 4");
 		Assert.StartsWith("\"", tips.tipText.text);
