@@ -208,23 +208,23 @@ public class AchievementManager : MonoBehaviour
     private bool CheckCondition(Achievement achievement)
     {
         // All conditions are combined with AND; an achievement with no conditions counts as met.
-        bool newCompleted = true; //checks if the conditions are all fulfilled
+        bool allConditionsMet = true; //checks if the conditions are all fulfilled
 
         foreach (var condition in achievement.conditions)
         {
             switch (condition.function)
             {
-                case Function.EQUAL: newCompleted &= (GameStatisticsManager.GetStatistic(condition.statistic) == condition.quantity); break;
-                case Function.GREATER: newCompleted &= (GameStatisticsManager.GetStatistic(condition.statistic) > condition.quantity); break;
-                case Function.GREATEREQUAL: newCompleted &= (GameStatisticsManager.GetStatistic(condition.statistic) >= condition.quantity); break;
-                case Function.LESS: newCompleted &= (GameStatisticsManager.GetStatistic(condition.statistic) < condition.quantity); break;
-                case Function.LESSEQUAL: newCompleted &= (GameStatisticsManager.GetStatistic(condition.statistic) <= condition.quantity); break;
+                case Function.EQUAL: allConditionsMet &= (GameStatisticsManager.GetStatistic(condition.statistic) == condition.quantity); break;
+                case Function.GREATER: allConditionsMet &= (GameStatisticsManager.GetStatistic(condition.statistic) > condition.quantity); break;
+                case Function.GREATEREQUAL: allConditionsMet &= (GameStatisticsManager.GetStatistic(condition.statistic) >= condition.quantity); break;
+                case Function.LESS: allConditionsMet &= (GameStatisticsManager.GetStatistic(condition.statistic) < condition.quantity); break;
+                case Function.LESSEQUAL: allConditionsMet &= (GameStatisticsManager.GetStatistic(condition.statistic) <= condition.quantity); break;
                 default:
                     break;
             }
         }
 
-        return newCompleted;
+        return allConditionsMet;
     }
 
     private int CheckProgress(Achievement achievement)

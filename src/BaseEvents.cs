@@ -38,9 +38,9 @@ public class BaseEvents : MonoBehaviour
         // The fade on and off handlers only change the alpha, keeping the image's colour. On means
         // 75% opacity, off means fully clear.
         Debug.Log(gameFadeImage.color);
-        Color test = gameFadeImage.color;
-        test.a = 0.75f;
-        gameFadeImage.color = test;
+        Color fadeColor = gameFadeImage.color;
+        fadeColor.a = 0.75f;
+        gameFadeImage.color = fadeColor;
     }
 
     /// <summary>
@@ -48,9 +48,9 @@ public class BaseEvents : MonoBehaviour
     /// </summary>
     private void GameFadeOff()
     {
-        Color test = gameFadeImage.color;
-        test.a = 0.0f;
-        gameFadeImage.color = test;
+        Color fadeColor = gameFadeImage.color;
+        fadeColor.a = 0.0f;
+        gameFadeImage.color = fadeColor;
     }
 
     /// <summary>

@@ -71,28 +71,28 @@ public class BounceObject : NodeObject {
 		float t = 0f;
 		// Rest scale is 0.5 per size step, so size 0 gives 0.5 and size 2 gives 1.5; the peak is
 		// half a unit larger.
-		Vector3 tempsize = Vector3.one * 0.5f * (size + 1);
-		Vector3 endSize = tempsize + (Vector3.one / 2);
+		Vector3 restScale = Vector3.one * 0.5f * (size + 1);
+		Vector3 endSize = restScale + (Vector3.one / 2);
 		const float d1 = 0.1f;
 		const float d2 = 0.3f;
-		float normalizedTime = 0f;
+		float reversedTime = 0f;
         while (t < d1 + d2)
         {
 			// Grows for 0.1 seconds, then plays the 0.3 second tween backwards by counting time
 			// down from 0.3.
 			if (t <= d1) {
-				transform.localScale = Tweening.TweenVector(t, tempsize, endSize, d1, Tween.BOUNCE, Ease.INOUT);
+				transform.localScale = Tweening.TweenVector(t, restScale, endSize, d1, Tween.BOUNCE, Ease.INOUT);
 			}
 			else {
-				normalizedTime = t - 0.1f;
-				normalizedTime = d2 - normalizedTime;
-				transform.localScale = Tweening.TweenVector(normalizedTime, tempsize, endSize, d2, Tween.BOUNCE, Ease.IN);
+				reversedTime = t - 0.1f;
+				reversedTime = d2 - reversedTime;
+				transform.localScale = Tweening.TweenVector(reversedTime, restScale, endSize, d2, Tween.BOUNCE, Ease.IN);
 			}
             t += Time.deltaTime;
             yield return null;
         }
         // Restoring the rest scale covers frames that overshoot the loop end.
-        transform.localScale = tempsize;
+        transform.localScale = restScale;
         bouncing = false;
     }
 
@@ -116,8 +116,8 @@ public class BounceObject : NodeObject {
         nodeType = Consts.BounceObject + size;
         Collidable cl = GetComponent<RectCollidable>();
         // Collider grows by 0.5 per size step, staying 0.5 larger than the visual scale.
-        float a = 1f + 0.5f * size;
-        ((RectCollidable)cl).SetSize(Vector3.one * a);
+        float colliderSize = 1f + 0.5f * size;
+        ((RectCollidable)cl).SetSize(Vector3.one * colliderSize);
         transform.localScale = Vector3.one * 0.5f * (size + 1);
     }
 }

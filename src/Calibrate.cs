@@ -34,7 +34,7 @@ public class Calibrate : MonoBehaviour
 
         // Dereferences fadeImage so a missing reference fails early in Awake; the value itself is
         // unused.
-        Color test = this.fadeImage.color;
+        Color fadeColor = this.fadeImage.color;
 
         // Stores the starting zoom and blur so Reset can restore them after slow motion.
         orthographicSize = Camera.main.orthographicSize;
@@ -117,12 +117,12 @@ public class Calibrate : MonoBehaviour
                 // and the calibrate image to full.
                 Time.timeScale = Tweening.TweenFloat(elapsedTime, 1, 0, this.calibrationTime, Tween.EXPONENTIAL, Ease.OUT);
 
-                Color test = this.fadeImage.color;
-                test.a = Tweening.TweenFloat(elapsedTime, 0, .5f, this.calibrationTime, Tween.EXPONENTIAL, Ease.OUT);
+                Color fadeColor = this.fadeImage.color;
+                fadeColor.a = Tweening.TweenFloat(elapsedTime, 0, .5f, this.calibrationTime, Tween.EXPONENTIAL, Ease.OUT);
 
                 calibrateColor.a = Tweening.TweenFloat(elapsedTime, 0, 1, this.calibrationTime, Tween.EXPONENTIAL, Ease.OUT);
 
-                this.fadeImage.color = test;
+                this.fadeImage.color = fadeColor;
                 this.calibrateImage.color = calibrateColor;
 
                 // Clamped before the blur and zoom tweens so they stop at their end values: spread
@@ -169,11 +169,11 @@ public class Calibrate : MonoBehaviour
         // calls this.
         Time.timeScale = 1;
 
-        var test = this.fadeImage.color;
-        test.a = 0;
+        var fadeColor = this.fadeImage.color;
+        fadeColor.a = 0;
         calibrateColor.a = 0;
         this.calibrateImage.color = calibrateColor;
-        this.fadeImage.color = test;
+        this.fadeImage.color = fadeColor;
         Camera.main.GetComponent<UnityStandardAssets.ImageEffects.Blur>().blurSpread = blurSpread;
         // Disables blur even if a blurOn event had turned it on.
         Camera.main.GetComponent<UnityStandardAssets.ImageEffects.Blur>().enabled = false;

@@ -35,30 +35,30 @@ public class ColorSelector : MonoBehaviour {
     }
 
     void ChangeColor () {
-        Color temp = ColorManager.Instance.GetColor(key);
+        Color color = ColorManager.Instance.GetColor(key);
         // Comparing transforms detects that this component sits on the main camera.
         if (transform == Camera.main.transform) {
             if (maintainAlpha) {
-                temp.a = Camera.main.backgroundColor.a;
+                color.a = Camera.main.backgroundColor.a;
             } 
-            Camera.main.backgroundColor = temp;
+            Camera.main.backgroundColor = color;
         } else if (GetComponent<Image>()) {
             if (maintainAlpha) {
-                temp.a = GetComponent<Image>().color.a;
+                color.a = GetComponent<Image>().color.a;
             }
-            GetComponent<Image>().color = temp;
+            GetComponent<Image>().color = color;
         } else if (GetComponent<Text>()) {
             if (maintainAlpha) {
-                temp.a = GetComponent<Text>().color.a;
+                color.a = GetComponent<Text>().color.a;
             }
-            GetComponent<Text>().color = temp;
+            GetComponent<Text>().color = color;
         } else if (GetComponent<MeshRenderer>()) {
             if(maintainAlpha) {
                 // Reading .material gives this renderer its own material instance, so other
                 // objects sharing it are not recoloured.
-                temp.a = GetComponent<MeshRenderer>().material.color.a;
+                color.a = GetComponent<MeshRenderer>().material.color.a;
             }
-            GetComponent<MeshRenderer>().material.color = temp;
+            GetComponent<MeshRenderer>().material.color = color;
         }
     }
 

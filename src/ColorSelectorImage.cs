@@ -25,17 +25,17 @@ public class ColorSelectorImage : MonoBehaviour {
     }
 
     void ChangeColor() {
-        Image sprite = GetComponent<Image>();
-        Color temp = Color.magenta;
+        Image image = GetComponent<Image>();
+        Color color = Color.magenta;
         // With maintainAlpha the Image's current transparency is kept and only RGB comes from the
         // palette.
         if (maintainAlpha) {
-            temp = ColorManager.Instance.GetColor(key);
-            temp.a = sprite.color.a;
+            color = ColorManager.Instance.GetColor(key);
+            color.a = image.color.a;
         } else {
-            temp = ColorManager.Instance.GetColor(key);
+            color = ColorManager.Instance.GetColor(key);
         }
-        sprite.color = temp;
+        image.color = color;
     }
 
 }

@@ -25,16 +25,16 @@ public class ColorSelectorText : MonoBehaviour {
     }
 
     void ChangeColor() {
-        Text sprite = GetComponent<Text>();
-        Color temp;
+        Text text = GetComponent<Text>();
+        Color color;
         // Keeps the Text's current alpha when maintainAlpha is set.
         if (maintainAlpha) {
-            temp = ColorManager.Instance.GetColor(key);
-            temp.a = sprite.color.a;
+            color = ColorManager.Instance.GetColor(key);
+            color.a = text.color.a;
         } else {
-            temp = ColorManager.Instance.GetColor(key);
+            color = ColorManager.Instance.GetColor(key);
         }
-        sprite.color = temp;
+        text.color = color;
     }
 
 }

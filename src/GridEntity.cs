@@ -82,22 +82,22 @@ public abstract class GridEntity : MonoBehaviour
 
     //Encode and decode stuff
     public static GridEntity Decode(string gridEntityEncoding) {
-        string[] pos = gridEntityEncoding.Split('/');
+        string[] parts = gridEntityEncoding.Split('/');
 
         int x = 0;
         int y = 0;
-        int temp = 0;
+        int digitCount = 0;
 
         bool isMinus = false;
-        foreach (char c in pos[0]) {
+        foreach (char c in parts[0]) {
             // Z marks the next digit negative, and applies only to that one digit.
             if(c == 'Z') {
                 isMinus = true;
                 continue;
-            } else temp++;
+            } else digitCount++;
             int mul = 1;
             if (isMinus) mul = -1;
-            if (temp == 1) {
+            if (digitCount == 1) {
                 x = Utilities.Base32ToInt(c.ToString()) * mul;
             } else {
                 y = Utilities.Base32ToInt(c.ToString()) * mul;
@@ -105,16 +105,16 @@ public abstract class GridEntity : MonoBehaviour
             isMinus = false;
         }
         Vector3 startPos = new Vector3(x, y);
-        temp = 0;
-        foreach (char c in pos[1]) {
+        digitCount = 0;
+        foreach (char c in parts[1]) {
             if (c == 'Z') {
                 isMinus = true;
                 continue;
             }
-            else temp++;
+            else digitCount++;
             int mul = 1;
             if (isMinus) mul = -1;
-            if (temp == 1) {
+            if (digitCount == 1) {
                 x = Utilities.Base32ToInt(c.ToString()) * mul;
             }
             else {
@@ -125,11 +125,11 @@ public abstract class GridEntity : MonoBehaviour
         Vector3 endPos = new Vector3(x, y);
         // Size is inclusive, e.g. x from 1 to 3 gives width 3; centre is the midpoint pushed back
         // one unit in z.
-        float topside = Mathf.Abs(endPos.y - startPos.y) + 1;
-        float topsidex = Mathf.Abs(endPos.x - startPos.x) + 1;
+        float height = Mathf.Abs(endPos.y - startPos.y) + 1;
+        float width = Mathf.Abs(endPos.x - startPos.x) + 1;
         Vector3 pozicija = Vector3.Lerp(startPos, endPos, 0.5f) + Vector3.forward;
-        Vector3 velikost = new Vector3(topsidex, topside, 0.1f);
-        switch (pos[2]) {
+        Vector3 velikost = new Vector3(width, height, 0.1f);
+        switch (parts[2]) {
             case "0":
                 return SlowGridEntity.Generate(pozicija, velikost, gridEntityEncoding);
             case "1":
@@ -154,10 +154,10 @@ public abstract class GridEntity : MonoBehaviour
         // EncodePosition ends with "/", then the remaining parts are added back with a trailing
         // slash that is trimmed below.
         var newEncoding = EncodePosition(newCenter+startLocal , newCenter+endLocal);
-        string[] pos = gridEntityEncoding.Split('/');
+        string[] parts = gridEntityEncoding.Split('/');
         Debug.Log(gridEntityEncoding);
-        for (int i = 2; i < pos.Length; i++) {
-            newEncoding += pos[i] + "/";
+        for (int i = 2; i < parts.Length; i++) {
+            newEncoding += parts[i] + "/";
         }
         newEncoding = newEncoding.Remove(newEncoding.Length-1);
         Debug.Log(newEncoding + string.Empty + GridManager.Instance.gridObject.GetGridEntities().Contains(newEncoding));
@@ -173,21 +173,21 @@ public abstract class GridEntity : MonoBehaviour
     /// Returns the minimum corner, whatever order the encoding stores them in.
     /// </summary>
     protected Vector3 GetStartPosition() {
-        string[] pos = gridEntityEncoding.Split('/');
+        string[] parts = gridEntityEncoding.Split('/');
 
         int x = 0;
         int y = 0;
-        int temp = 0;
+        int digitCount = 0;
 
         bool isMinus = false;
-        foreach (char c in pos[0]) {
+        foreach (char c in parts[0]) {
             if (c == 'Z') {
                 isMinus = true;
                 continue;
-            } else temp++;
+            } else digitCount++;
             int mul = 1;
             if (isMinus) mul = -1;
-            if (temp == 1) {
+            if (digitCount == 1) {
                 x = Utilities.Base32ToInt(c.ToString()) * mul;
             } else {
                 y = Utilities.Base32ToInt(c.ToString()) * mul;
@@ -195,15 +195,15 @@ public abstract class GridEntity : MonoBehaviour
             isMinus = false;
         }
         Vector3 startPos = new Vector3(x, y);
-        temp = 0;
-        foreach (char c in pos[1]) {
+        digitCount = 0;
+        foreach (char c in parts[1]) {
             if (c == 'Z') {
                 isMinus = true;
                 continue;
-            } else temp++;
+            } else digitCount++;
             int mul = 1;
             if (isMinus) mul = -1;
-            if (temp == 1) {
+            if (digitCount == 1) {
                 x = Utilities.Base32ToInt(c.ToString()) * mul;
             } else {
                 y = Utilities.Base32ToInt(c.ToString()) * mul;
@@ -218,22 +218,22 @@ public abstract class GridEntity : MonoBehaviour
     /// Returns the maximum corner, whatever order the encoding stores them in.
     /// </summary>
     protected Vector3 GetEndPosition() {
-        string[] pos = gridEntityEncoding.Split('/');
+        string[] parts = gridEntityEncoding.Split('/');
 
         int x = 0;
         int y = 0;
-        int temp = 0;
+        int digitCount = 0;
 
         bool isMinus = false;
-        foreach (char c in pos[0]) {
+        foreach (char c in parts[0]) {
             if (c == 'Z') {
                 isMinus = true;
                 continue;
             }
-            else temp++;
+            else digitCount++;
             int mul = 1;
             if (isMinus) mul = -1;
-            if (temp == 1) {
+            if (digitCount == 1) {
                 x = Utilities.Base32ToInt(c.ToString()) * mul;
             }
             else {
@@ -242,16 +242,16 @@ public abstract class GridEntity : MonoBehaviour
             isMinus = false;
         }
         Vector3 startPos = new Vector3(x, y);
-        temp = 0;
-        foreach (char c in pos[1]) {
+        digitCount = 0;
+        foreach (char c in parts[1]) {
             if (c == 'Z') {
                 isMinus = true;
                 continue;
             }
-            else temp++;
+            else digitCount++;
             int mul = 1;
             if (isMinus) mul = -1;
-            if (temp == 1) {
+            if (digitCount == 1) {
                 x = Utilities.Base32ToInt(c.ToString()) * mul;
             }
             else {
@@ -267,11 +267,11 @@ public abstract class GridEntity : MonoBehaviour
     /// Encodes both corners with a trailing slash ready for the type part.
     /// </summary>
     private string EncodePosition(Vector3 startPos, Vector3 endPos) {
-        string gridEntityEncoding = string.Empty;
-        gridEntityEncoding += Utilities.IntToBase32((int)startPos.x) + string.Empty + Utilities.IntToBase32((int)startPos.y);
-        gridEntityEncoding += "/";
-        gridEntityEncoding += Utilities.IntToBase32((int)endPos.x) + string.Empty + Utilities.IntToBase32((int)endPos.y);
-        gridEntityEncoding += "/";
-        return gridEntityEncoding;
+        string encodedPosition = string.Empty;
+        encodedPosition += Utilities.IntToBase32((int)startPos.x) + string.Empty + Utilities.IntToBase32((int)startPos.y);
+        encodedPosition += "/";
+        encodedPosition += Utilities.IntToBase32((int)endPos.x) + string.Empty + Utilities.IntToBase32((int)endPos.y);
+        encodedPosition += "/";
+        return encodedPosition;
     }
 }

@@ -149,9 +149,9 @@ public class GridManager : MonoBehaviour {
 	public void SetRandomNode(int nodeType) {
 		// Picks an interior cell; if its nodeType is 2 or more it retries by recursion, which
 		// never ends if no cell qualifies.
-		int width = UnityEngine.Random.Range(1,10);
-		int height = UnityEngine.Random.Range(1,17);
-		Vector3 position = new Vector3(width, height, 0);
+		int x = UnityEngine.Random.Range(1,10);
+		int y = UnityEngine.Random.Range(1,17);
+		Vector3 position = new Vector3(x, y, 0);
 		if(GetNodeObject(position).nodeType < 2) {
 			GetNodeObject(position).OnNodeSelected(nodeType);
 		} else {
@@ -218,13 +218,13 @@ public class GridManager : MonoBehaviour {
 	/// Records 2 if immortality was used, else 1 if infinity was used, else 0.
 	/// </summary>
 	public void SetCurrentLevelDataOnWin() {
-		int i = 0;
+		int cheatLevel = 0;
 		foreach(Ability a in AbilityManager.SelectedAbility) {
 			if(a == Ability.IMMORTALITY) {
-				i = 2;
+				cheatLevel = 2;
 				break;
 			} else if(a == Ability.INFINITY) {
-				i = i==2?i:1;
+				cheatLevel = cheatLevel==2?cheatLevel:1;
 			}
 		}
 
@@ -232,7 +232,7 @@ public class GridManager : MonoBehaviour {
 		if (SaveDataManager.instance.localCopyOfData.MaxUnlockedLevel == currentLevel) {
 			SaveDataManager.instance.localCopyOfData.MaxUnlockedLevel++;
 		}
-		SaveDataManager.instance.SaveLevelData(currentLevel, i, this.collectedCollectibles);
+		SaveDataManager.instance.SaveLevelData(currentLevel, cheatLevel, this.collectedCollectibles);
 
 
 		AchievementManager.SetStatistic("maxUnlockedLevel", SaveDataManager.instance.localCopyOfData.MaxUnlockedLevel);
@@ -313,8 +313,8 @@ public class GridManager : MonoBehaviour {
 		gridObject.ToggleNode(selectPosition);
 	}
 
-	public void AddGridEntity(Vector3 startPos, Vector3 endPos, int tag) {
-		gridObject.AddGridEntity(startPos, endPos, tag);
+	public void AddGridEntity(Vector3 startPos, Vector3 endPos, int toolType) {
+		gridObject.AddGridEntity(startPos, endPos, toolType);
 		ResetGrid();
 	}
 

@@ -76,9 +76,9 @@ public class KeyObject : NodeObject {
 		var locks = GameObject.FindGameObjectsWithTag("LockGridEntity");
 		foreach(var l in locks){
 			// Assumes every object tagged "LockGridEntity" has a LockGridEntity as its GridEntity.
-			var lgd = l.GetComponent<GridEntity>() as LockGridEntity;
-			if(lgd.keyType == keyType)
-				lgd.Unlock();
+			var lockEntity = l.GetComponent<GridEntity>() as LockGridEntity;
+			if(lockEntity.keyType == keyType)
+				lockEntity.Unlock();
 		}
 		Disable();
 		transform.localScale = Vector3.one / 10;

@@ -147,14 +147,14 @@ public class LivesManager : MonoBehaviour
     {
         livesAvailable = SaveDataManager.instance.GetLivesAvailable();
 
-        foreach (Text livesText in livesText)
+        foreach (Text label in livesText)
         {
-            livesText.text = livesAvailable + "<size=14>/" + timerLivesLimit + "</size>";
+            label.text = livesAvailable + "<size=14>/" + timerLivesLimit + "</size>";
         }
 
-        foreach (Text deathLivesText in deathLivesText)
+        foreach (Text label in deathLivesText)
         {
-            deathLivesText.text = livesAvailable + "";
+            label.text = livesAvailable + "";
         }
 
         // Shows the smaller of the reward-ad grant and the missing lives. With cap 5, a grant of 2

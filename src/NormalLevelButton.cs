@@ -111,8 +111,8 @@ public class NormalLevelButton : LevelButton
         // as set above.
         if (SaveDataManager.instance.IsLevelCheatedLevel(levelNumber))
         {
-            var value = SaveDataManager.instance.GetCheatedLevelLevelOfCheat(levelNumber) ? "lock3" : "lock1";
-            levelNumberText.color = ColorManager.Instance.GetColor(value);
+            var colorKey = SaveDataManager.instance.GetCheatedLevelLevelOfCheat(levelNumber) ? "lock3" : "lock1";
+            levelNumberText.color = ColorManager.Instance.GetColor(colorKey);
         }
     }
 }

@@ -738,7 +738,7 @@ public class PlayStateManager : StateManager
         Color textFadeColor         = startCountDownText.color;
         textFadeColor.a             = 0;
         startCountDownText.color    = textFadeColor;
-        Vector2 scale               = startCountDownText.transform.GetComponent<RectTransform>().sizeDelta;
+        Vector2 fullSize               = startCountDownText.transform.GetComponent<RectTransform>().sizeDelta;
 
         yield return new WaitForSeconds(0.5f);
 
@@ -762,14 +762,14 @@ public class PlayStateManager : StateManager
             startCountDownText.color                            = textFadeColor;
             // The text grows from zero up to its stored size; the early exits put that size back
             // so the next countdown starts correctly.
-            startCountDownText.transform.GetComponent<RectTransform>().sizeDelta   = Tweening.TweenVector(elapsedTime, Vector3.zero, scale, startCountDownTime, tween, ease);
+            startCountDownText.transform.GetComponent<RectTransform>().sizeDelta   = Tweening.TweenVector(elapsedTime, Vector3.zero, fullSize, startCountDownTime, tween, ease);
             elapsedTime                                         += Time.deltaTime;
             yield return null;
             if (instruction == 1 || Input.GetKeyDown(KeyCode.Escape) || GameManager.CurrentStateID != state.ID)
             {
                 startCountDownButtons.MoveHide();
                 startCountDownText.text = string.Empty;
-                startCountDownText.transform.GetComponent<RectTransform>().sizeDelta = scale;
+                startCountDownText.transform.GetComponent<RectTransform>().sizeDelta = fullSize;
                 yield break;
             }
         }
@@ -782,14 +782,14 @@ public class PlayStateManager : StateManager
         {
             textFadeColor.a = Tweening.TweenFloat(elapsedTime, 0, 1, startCountDownTime, tween, ease);
             startCountDownText.color = textFadeColor;
-            startCountDownText.transform.GetComponent<RectTransform>().sizeDelta = Tweening.TweenVector(elapsedTime, Vector3.zero, scale, startCountDownTime, tween, ease);
+            startCountDownText.transform.GetComponent<RectTransform>().sizeDelta = Tweening.TweenVector(elapsedTime, Vector3.zero, fullSize, startCountDownTime, tween, ease);
             elapsedTime     += Time.deltaTime;
             yield return null;
             if (instruction == 1 || Input.GetKeyDown(KeyCode.Escape) || GameManager.CurrentStateID != state.ID)
             {
                 startCountDownButtons.MoveHide();
                 startCountDownText.text = string.Empty;
-                startCountDownText.transform.GetComponent<RectTransform>().sizeDelta = scale;
+                startCountDownText.transform.GetComponent<RectTransform>().sizeDelta = fullSize;
                 yield break;
             }
         }
@@ -808,21 +808,21 @@ public class PlayStateManager : StateManager
         {
             textFadeColor.a         = Tweening.TweenFloat(elapsedTime, 0, 1, startCountDownTime, tween, ease);
             startCountDownText.color= textFadeColor;
-            startCountDownText.transform.GetComponent<RectTransform>().sizeDelta   = Tweening.TweenVector(elapsedTime, Vector3.zero, scale, startCountDownTime, tween, ease);
+            startCountDownText.transform.GetComponent<RectTransform>().sizeDelta   = Tweening.TweenVector(elapsedTime, Vector3.zero, fullSize, startCountDownTime, tween, ease);
             elapsedTime             += Time.deltaTime;
             yield return null;
             if (instruction == 1 || Input.GetKeyDown(KeyCode.Escape) || GameManager.CurrentStateID != state.ID)
             {
                 startCountDownButtons.MoveHide();
                 startCountDownText.text = string.Empty;
-                startCountDownText.transform.GetComponent<RectTransform>().sizeDelta = scale;
+                startCountDownText.transform.GetComponent<RectTransform>().sizeDelta = fullSize;
                 yield break;
             }
         }
 
         SoundManager.SpawnSfxAudioBomb("start");
         startCountDownText.text     = string.Empty;
-        startCountDownText.transform.GetComponent<RectTransform>().sizeDelta = scale;
+        startCountDownText.transform.GetComponent<RectTransform>().sizeDelta = fullSize;
         textFadeColor.a             = 0;
         startCountDownText.color    = textFadeColor;
 		// Play only unpauses after all three steps have finished without being cancelled.

@@ -119,8 +119,8 @@ public class Player : MonoBehaviour {
             playerMat.color = ColorManager.Instance.GetColor("lock3");
             return;
         }
-        Vector3 closestKillerVector3 = Vector3.zero;
-        Vector3 closerPoint = Vector3.positiveInfinity;
+        Vector3 closestPlayerPoint = Vector3.zero;
+        Vector3 closestKillerPosition = Vector3.positiveInfinity;
         float minDistance = float.MaxValue;
         // Walks the cells one unit beyond the far X edge along the height, then beyond the far Y
         // edge along the width, then checks the pivot.
@@ -132,8 +132,8 @@ public class Player : MonoBehaviour {
                 if (!((KillerObject)closestKiller).CanKill()) continue;
                 Debug.DrawLine(start, closestKiller.GetIntPosition(), Color.red);
                 if (Vector3.Distance(start, closestKiller.GetIntPosition()) < minDistance) {
-                    closerPoint = closestKiller.GetIntPosition();
-                    closestKillerVector3 = start;
+                    closestKillerPosition = closestKiller.GetIntPosition();
+                    closestPlayerPoint = start;
                     minDistance = Vector3.Distance(start, closestKiller.GetIntPosition());
                 }
             }
@@ -147,8 +147,8 @@ public class Player : MonoBehaviour {
                 if (!((KillerObject)closestKiller).CanKill()) continue;
                 Debug.DrawLine(start, closestKiller.GetIntPosition(), Color.red);
                 if (Vector3.Distance(start, closestKiller.GetIntPosition()) < minDistance) {
-                    closerPoint = closestKiller.GetIntPosition();
-                    closestKillerVector3 = start;
+                    closestKillerPosition = closestKiller.GetIntPosition();
+                    closestPlayerPoint = start;
                     minDistance = Vector3.Distance(start, closestKiller.GetIntPosition());
                 }
             }
@@ -160,18 +160,18 @@ public class Player : MonoBehaviour {
             if (!((KillerObject)closestKiller).CanKill()) continue;
             Debug.DrawLine(start, closestKiller.GetIntPosition(), Color.red);
             if (Vector3.Distance(start, closestKiller.GetIntPosition()) < minDistance) {
-                closerPoint = closestKiller.GetIntPosition();
-                closestKillerVector3 = start;
+                closestKillerPosition = closestKiller.GetIntPosition();
+                closestPlayerPoint = start;
                 minDistance = Vector3.Distance(start, closestKiller.GetIntPosition());
             }
         }
 
-        Vector3 distance = closestKillerVector3 - closerPoint;
+        Vector3 distance = closestPlayerPoint - closestKillerPosition;
         // Distance is clamped to 1 to 1.25 and shifted to 0 to 0.25, matching the tween length
         // below; CloseToDying is true below 0.1.
-        float proxy = Mathf.Clamp(Mathf.Max(Mathf.Abs(distance.x), Mathf.Abs(distance.y)), 1f, 1.25f) - 1;
-        proximityToKiller = proxy;
-        Color playerColor = Tweening.TweenColor(proxy, ColorManager.Instance.GetColor("lock0"), ColorManager.Instance.GetColor("black"), .25f, Tween.QUADRATIC, Ease.OUT);
+        float proximity = Mathf.Clamp(Mathf.Max(Mathf.Abs(distance.x), Mathf.Abs(distance.y)), 1f, 1.25f) - 1;
+        proximityToKiller = proximity;
+        Color playerColor = Tweening.TweenColor(proximity, ColorManager.Instance.GetColor("lock0"), ColorManager.Instance.GetColor("black"), .25f, Tween.QUADRATIC, Ease.OUT);
         playerMat.color = playerColor;
     }
 
@@ -429,13 +429,13 @@ public class Player : MonoBehaviour {
 
     private Vector2 CalculateCollisionDirection(Transform other) {
         // Uses the centre of the rectangle, halfway between the origin corner and the pivot.
-        Vector2 pivot = Vector2.Lerp(transform.position, transform.position + transform.localScale, 0.5f);
-        Vector2 direction = (Vector2)other.position - pivot;
+        Vector2 center = Vector2.Lerp(transform.position, transform.position + transform.localScale, 0.5f);
+        Vector2 direction = (Vector2)other.position - center;
         direction = direction.normalized;
         float angle = Vector2.Angle(Vector2.right, direction);
         // Turns the 0 to 180 degree angle into 0 to 360, measured counter-clockwise from the
         // right.
-        if (other.position.y<pivot.y) {
+        if (other.position.y<center.y) {
             angle = 360-angle;
         }
 

@@ -72,8 +72,8 @@ public class ShopManager : MonoBehaviour {
     }
 
     // IAP listener
-    public void OnPurchaseFailed(Product productId, PurchaseFailureReason failureReason) {
-        Debug.Log("Purchase for product \"" + productId + "\" failed, for reason + \"" + failureReason.ToString() + "\"");
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason) {
+        Debug.Log("Purchase for product \"" + product + "\" failed, for reason + \"" + failureReason.ToString() + "\"");
     }
 
     // IAP Methods

@@ -327,14 +327,14 @@ public class SoundManager : MonoBehaviour
         // Pool is empty, so a new GameObject is created; the pool grows only through RePool.
         if (instance.audioBombPool.Count == 0)
         {
-            GameObject temp = new GameObject("AudioBomb");
-            AudioSource newAudioSource = temp.AddComponent<AudioSource>();
+            GameObject audioBombObject = new GameObject("AudioBomb");
+            AudioSource newAudioSource = audioBombObject.AddComponent<AudioSource>();
 
             newAudioSource.clip = audioClip;
             newAudioSource.volume = volume;
             newAudioSource.playOnAwake = playOnAwake;
 
-            AudioBomb audioBomb = temp.AddComponent<AudioBomb>();
+            AudioBomb audioBomb = audioBombObject.AddComponent<AudioBomb>();
             // Stores player speed at creation; PlaySamplesAudioBomb uses it as the Lerp factor for
             // the overlap wait.
             audioBomb.playerVelocity = PlayStateManager.instance.player.CurrentSpeed;

@@ -28,13 +28,13 @@ public class StartObject : AnchorObject {
     }
 
     public static StartObject Generate(Transform toSpawn, Vector3 position) {
-        var startObject = Utilities.CreateAsTransform(toSpawn, position);
-        var gameObject = startObject.gameObject.AddComponent<StartObject>();
+        var startTransform = Utilities.CreateAsTransform(toSpawn, position);
+        var startObject = startTransform.gameObject.AddComponent<StartObject>();
         // Setup runs before reparenting, so the stored start position is the world position from
         // spawn.
-        gameObject.SetUpNodeObject();
-        startObject.SetParent(GridManager.GetInstance().transform);
-        return gameObject;
+        startObject.SetUpNodeObject();
+        startTransform.SetParent(GridManager.GetInstance().transform);
+        return startObject;
     }
 
     void Start() {

@@ -315,12 +315,9 @@ public struct TierValues
 	public int quantity;
 	public int price;
 
-	/// <summary>
-	/// The second argument is stored as price.
-	/// </summary>
-	public TierValues(int _quantity, int _value)
+	public TierValues(int _quantity, int _price)
 	{
 		quantity = _quantity;
-		price = _value;
+		price = _price;
 	}
 }

@@ -94,9 +94,9 @@ public class TutorialManager : MonoBehaviour
         EventManager.TriggerEvent("blurOn");
 
         // Dims the play fade image to 75% opacity behind the tutorial.
-        Color test = PlayStateManager.instance.fade.color;
-        test.a = 0.75f;
-        PlayStateManager.instance.fade.color = test;
+        Color fadeColor = PlayStateManager.instance.fade.color;
+        fadeColor.a = 0.75f;
+        PlayStateManager.instance.fade.color = fadeColor;
 
         if (!LivesManager.instance.StartGame())
         {
