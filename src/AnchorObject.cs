@@ -60,9 +60,8 @@ public class AnchorObject : NodeObject {
             // anchor.
             player.position = transform.position;
 
-			var newScale = Vector3.zero;
 			GridManager.GetInstance().player.AddAnchor(transform.position);
-			StartCoroutine(ShrinkCoroutine(newScale));
+			StartCoroutine(ShrinkCoroutine(Vector3.zero));
 		}
 	}
 

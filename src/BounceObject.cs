@@ -28,8 +28,8 @@ public class BounceObject : NodeObject {
 		transform.position = temp;
 
         // Const mechanics setup
-        Collidable collidable = gameObject.AddComponent(typeof(RectCollidable)) as Collidable;
-        ((RectCollidable)collidable).SetSize(Vector3.one * 1.5f);
+        RectCollidable collidable = gameObject.AddComponent(typeof(RectCollidable)) as RectCollidable;
+        collidable.SetSize(Vector3.one * 1.5f);
         collidable.onCollidableEnter += PopUp;
 		// The node type encodes the size as an offset from Consts.BounceObject.
 		nodeType = Consts.BounceObject + size;
@@ -114,10 +114,10 @@ public class BounceObject : NodeObject {
     public void ChangeSize()
     {
         nodeType = Consts.BounceObject + size;
-        Collidable cl = GetComponent<RectCollidable>();
+        RectCollidable cl = GetComponent<RectCollidable>();
         // Collider grows by 0.5 per size step, staying 0.5 larger than the visual scale.
         float colliderSize = 1f + 0.5f * size;
-        ((RectCollidable)cl).SetSize(Vector3.one * colliderSize);
+        cl.SetSize(Vector3.one * colliderSize);
         transform.localScale = Vector3.one * 0.5f * (size + 1);
     }
 }

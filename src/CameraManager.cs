@@ -30,7 +30,7 @@ public class CameraManager : MonoBehaviour
 
 	public void SetScale()
 	{
-		float aspect = (float)Screen.width / (float)Screen.height;
+		float aspect = (float)Screen.width / Screen.height;
 		// Holds the visible width near horizontalResolution / 100 world units. For example, at
 		// 1080x1920 the aspect is 0.5625, giving 1920 / 0.5625 / 200 ≈ 17.07.
 		Camera.main.orthographicSize = horizontalResolution / aspect / 200f;

@@ -26,8 +26,8 @@ public class CollectibleObject : NodeObject
 		pos.z = 0.1f;
 		transform.position = pos;
 
-		Collidable collider = gameObject.AddComponent<RectCollidable>();
-		((RectCollidable)collider).SetSize(Vector3.one);
+		RectCollidable collider = gameObject.AddComponent<RectCollidable>();
+		collider.SetSize(Vector3.one);
 		collider.onCollidableEnter += PickUp;
 
 		nodeType = Consts.CollectableObject;

@@ -24,8 +24,7 @@ public class ColorSelectorCameraBackground : MonoBehaviour {
     }
 
     void ChangeColor() {
-        Color temp = ColorManager.Instance.GetColor(key);
-        Camera.main.backgroundColor = temp;
+        Camera.main.backgroundColor = ColorManager.Instance.GetColor(key);
     }
 
 }

@@ -30,7 +30,7 @@ public class FastGridEntity : GridEntity {
         collidable.onCollidableEnter += SetSpeed;
         Vector3 pos = transform.position;
         // Pushes the entity to z 0.2.
-        pos.z = 0.1f + 0.1f;
+        pos.z = 0.2f;
         transform.position = pos;
     }
 

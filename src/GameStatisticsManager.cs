@@ -42,8 +42,7 @@ public class GameStatisticsManager : MonoBehaviour
 
     public void Reset()
     {
-        StatisticData statisticData = new StatisticData();
-        SaveData(statisticData);
+        SaveData(new StatisticData());
         LoadData();
         Debug.Log("Reset Sucsessfull");
     }

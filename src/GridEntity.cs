@@ -146,8 +146,7 @@ public abstract class GridEntity : MonoBehaviour
     public void MoveGridEntity(Vector3 newCenter) {
         Vector3 startPos = GetStartPosition();
         Vector3 endPos = GetEndPosition();
-        var sum = startPos+endPos;
-        var center = sum / 2;
+        var center = (startPos + endPos) / 2;
 
         var startLocal = startPos - center;
         var endLocal = endPos - center;

@@ -161,7 +161,7 @@ public class GridManager : MonoBehaviour {
 
 	public void SetCurrentLevel(int currentLevel) {
 		this.currentLevel = currentLevel;
-		SaveDataManager.instance.SaveCurrentLevel((int)currentLevel);
+		SaveDataManager.instance.SaveCurrentLevel(currentLevel);
 		SetGridObjectLevelCode(currentLevel);
 	}
 
@@ -334,9 +334,9 @@ public class GridManager : MonoBehaviour {
 			collidingNodeObject.dijkstraDist = Vector2.Distance(nextSlotInDirection, gridObject.endPosition);
 		}
 
-		Vector2 dijkstraVector = (Vector2)(prevDijkstraNode.GetIntPosition() - collidingNodeObject.GetIntPosition());
+		Vector2 dijkstraVector = prevDijkstraNode.GetIntPosition() - collidingNodeObject.GetIntPosition();
 		Vector2 vectorToPlayer = nextSlotInDirection - (Vector2)collidingNodeObject.GetIntPosition();
-		float distance = Vector2.Distance(nextSlotInDirection, (Vector2)collidingNodeObject.GetIntPosition());
+		float distance = Vector2.Distance(nextSlotInDirection, collidingNodeObject.GetIntPosition());
 		// Offset from the cell is subtracted when the player is past it toward its previous node
 		// (angle up to 90 degrees), unless the cell is the end node.
 		float playerInfinityDist = 
@@ -349,8 +349,8 @@ public class GridManager : MonoBehaviour {
 	/// Returns the distance from the player to the endpos, 0 when the player is on it.
 	/// </summary>
 	public float DistanceToEnd() {
-		Vector2 playerPosition = (Vector2)player.Pivot;
-		Vector2 endPosition = (Vector2)gridObject.GetEndPosition();
+		Vector2 playerPosition = player.Pivot;
+		Vector2 endPosition = gridObject.GetEndPosition();
 		return Vector2.Distance(playerPosition, endPosition);
 	}
 

@@ -313,10 +313,8 @@ public class GridObject : MonoBehaviour {
 
 		int index = 0;
 		activeNodesTable = new int[width * height];
-		char c;
 		// A node string longer than 198 characters overruns the table and throws.
-		foreach(char c2 in splitString[0]) {
-			c = c2;
+		foreach(char c in splitString[0]) {
 			activeNodesTable[index] = Utilities.Base32ToInt(c + string.Empty);
 			index ++;
 		}

@@ -31,7 +31,7 @@ public class LockGridEntity : GridEntity {
 		// Encodings made by Encode(Vector3, Vector3) carry a fourth field; a shorter string keeps
 		// keyType at its current value.
 		if(splitEncodedString.Length > 3) {
-			keyType = Utilities.HexToInt(splitEncodedString[3].ToString());
+			keyType = Utilities.HexToInt(splitEncodedString[3]);
 		}
 		//Positioning
 		Vector3 v = this.transform.position;

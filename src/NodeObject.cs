@@ -12,21 +12,15 @@ public class NodeObject : MonoBehaviour {
 
 	public static Transform GetRepresentation() // Used in creating level
 	{
-		Transform representation = Utilities.CreateAsTransform(GridManager.GetInstance().cross, Vector2.zero);
-
-		return representation;
+		return Utilities.CreateAsTransform(GridManager.GetInstance().cross, Vector2.zero);
 	}
 
 	public static Transform GetKeyRepresentation() {
-		Transform representation = Utilities.CreateAsTransform(GridManager.GetInstance().key, Vector2.zero);
-
-		return representation;
+		return Utilities.CreateAsTransform(GridManager.GetInstance().key, Vector2.zero);
 	}
 
 	public static Transform GetCollectableRepresentation() {
-		Transform collectable = Utilities.CreateAsTransform(GridManager.GetInstance().collectable, Vector2.zero);
-		
-		return collectable;
+		return Utilities.CreateAsTransform(GridManager.GetInstance().collectable, Vector2.zero);
 	}
 
 	public virtual void SetUpNodeObject(){
@@ -132,8 +126,7 @@ public class NodeObject : MonoBehaviour {
 		// Destroy takes effect at frame end, so transform.position is still readable below.
 		Destroy(this.gameObject);
 		GridManager.GetInstance().SetActiveNodesTableItem(GetIntPosition(), newNodeType);
-		NodeObject n = null;
-		n = GenerateNode(newNodeType, transform.position);
+		NodeObject n = GenerateNode(newNodeType, transform.position);
 		if(n != null)
 			GridManager.GetInstance().SetNode(n);
 	}

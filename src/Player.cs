@@ -171,8 +171,7 @@ public class Player : MonoBehaviour {
         // below; CloseToDying is true below 0.1.
         float proximity = Mathf.Clamp(Mathf.Max(Mathf.Abs(distance.x), Mathf.Abs(distance.y)), 1f, 1.25f) - 1;
         proximityToKiller = proximity;
-        Color playerColor = Tweening.TweenColor(proximity, ColorManager.Instance.GetColor("lock0"), ColorManager.Instance.GetColor("black"), .25f, Tween.QUADRATIC, Ease.OUT);
-        playerMat.color = playerColor;
+        playerMat.color = Tweening.TweenColor(proximity, ColorManager.Instance.GetColor("lock0"), ColorManager.Instance.GetColor("black"), .25f, Tween.QUADRATIC, Ease.OUT);
     }
 
     public void AddAnchor(Vector2 anchor) {

@@ -155,11 +155,7 @@ public class RewardManager : MonoBehaviour
 
     float CurveWeightedRandom(AnimationCurve curve)
     {
-        float rand = 0;
-
-        rand = curve.Evaluate(Random.value);
-
-        return rand;
+        return curve.Evaluate(Random.value);
     }
 
     int RewardDefinition(Reward reward, float weight)
@@ -180,8 +176,7 @@ public class RewardManager : MonoBehaviour
         // Example: 23 / 5 = 4.6 rounds to 5, giving 25. Mathf.RoundToInt rounds halves to even, so
         // 12.5 becomes 12 and 62.5 becomes 62.
         int roundNumber = Mathf.RoundToInt((float)numberToRound / multipleOf);
-        int result = roundNumber * multipleOf;
-        return result;
+        return roundNumber * multipleOf;
     }
 
     void RewardAnimation(Reward reward, int rewardValue)

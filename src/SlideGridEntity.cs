@@ -21,8 +21,7 @@ public class SlideGridEntity : GridEntity {
 	public override void SetUpGridEntity(string gridEntityEncoding) {
 		this.gameObject.tag = "SlideGridEntity";
 		base.gameObject.name = this.gameObject.tag;
-		MeshRenderer _renderer = this.GetComponent<MeshRenderer>();
-		_renderer.material = GridManager.GetInstance().fastMaterial;
+		this.GetComponent<MeshRenderer>().material = GridManager.GetInstance().fastMaterial;
 		base.SetUpGridEntity(gridEntityEncoding);
 	}
 

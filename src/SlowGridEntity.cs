@@ -25,10 +25,8 @@ public class SlowGridEntity : GridEntity {
 	public override void SetUpGridEntity(string gridEntityEncoding) {
 		this.gameObject.tag = "SlowGridEntity";
 		base.gameObject.name = this.gameObject.tag;
-		MeshRenderer _renderer = this.GetComponent<MeshRenderer>();
-		_renderer.material = GridManager.GetInstance().slowMaterial;
-		ColorSelector colorSelector = this.gameObject.AddComponent<ColorSelector>();
-		colorSelector.key = "antracite";
+		this.GetComponent<MeshRenderer>().material = GridManager.GetInstance().slowMaterial;
+		this.gameObject.AddComponent<ColorSelector>().key = "antracite";
 		// The base set-up runs before the collider is added, so the collider uses the final scale.
 		base.SetUpGridEntity(gridEntityEncoding);
 		collidable = this.gameObject.AddComponent<RectCollidable>();

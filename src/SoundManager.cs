@@ -276,7 +276,7 @@ public class SoundManager : MonoBehaviour
     {
         // Throws KeyNotFoundException if the key is not in sfxDatas.
         AudioBomb sfxAudioBomb = GetAudioBomb(GetSfxAudioClip(key), playOnAwake,
-            GetSfxVolume(key) * instance.sfxVolume).GetComponent<AudioBomb>();
+            GetSfxVolume(key) * instance.sfxVolume);
         sfxAudioBomb.SetOutputMixerGroup("Sfx");
         // Keeps sound effects dry, outside any reverb zone in the scene.
         sfxAudioBomb.GetComponent<AudioSource>().bypassReverbZones = true;

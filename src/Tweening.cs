@@ -3,12 +3,10 @@ using UnityEngine;
 public class Tweening : MonoBehaviour {
 
 	public static float TweenFloat(float t, float b, float e, float d, Tween tween, Ease ease) {
-		float value = 0f;
 		float c = e - b;
 		
 		if(tween == Tween.LINEAR) {
-			value = LinearTween(t, b, c, d);
-			return value;
+			return LinearTween(t, b, c, d);
 		}
 		
 		switch(ease) {
@@ -16,35 +14,25 @@ public class Tweening : MonoBehaviour {
 			
 			switch (tween) {
 			case Tween.QUADRATIC:
-				value = EaseInQuadTween(t, b, c, d);
-				return value;
+				return EaseInQuadTween(t, b, c, d);
 			case Tween.CUBIC:
-				value = EaseInCubicTween(t, b, c, d);
-				return value;
+				return EaseInCubicTween(t, b, c, d);
 			case Tween.QUARTIC:
-				value = EaseInQuartTween(t, b, c, d);
-				return value;
+				return EaseInQuartTween(t, b, c, d);
 			case Tween.QUINTIC:
-				value = EaseInQuintTween(t, b, c, d);
-				return value;
+				return EaseInQuintTween(t, b, c, d);
 			case Tween.SINUISOIDAL:
-				value = EaseInSineTween(t, b, c, d);
-				return value;
+				return EaseInSineTween(t, b, c, d);
 			case Tween.EXPONENTIAL:
-				value = EaseInExpoTween(t, b, c, d);
-				return value;
+				return EaseInExpoTween(t, b, c, d);
 			case Tween.CIRCULAR:
-				value = EaseInCircTween(t, b, c, d);
-				return value;
+				return EaseInCircTween(t, b, c, d);
 			case Tween.ELASTIC:
-				value = EaseInElasticTween(t, b, c, d);
-				return value;
+				return EaseInElasticTween(t, b, c, d);
 			case Tween.BACK:
-				value = EaseInBackTween(t, b, c, d);
-				return value;
+				return EaseInBackTween(t, b, c, d);
 			case Tween.BOUNCE:
-				value = EaseInBounceTween(t, b, c, d);
-				return value;
+				return EaseInBounceTween(t, b, c, d);
 			}
 			
 			break;
@@ -52,35 +40,25 @@ public class Tweening : MonoBehaviour {
 			
 			switch (tween) {
 			case Tween.QUADRATIC:
-				value = EaseOutQuadTween(t, b, c, d);
-				return value;
+				return EaseOutQuadTween(t, b, c, d);
 			case Tween.CUBIC:
-				value = EaseOutCubicTween(t, b, c, d);
-				return value;
+				return EaseOutCubicTween(t, b, c, d);
 			case Tween.QUARTIC:
-				value = EaseOutQuartTween(t, b, c, d);
-				return value;
+				return EaseOutQuartTween(t, b, c, d);
 			case Tween.QUINTIC:
-				value = EaseOutQuintTween(t, b, c, d);
-				return value;
+				return EaseOutQuintTween(t, b, c, d);
 			case Tween.SINUISOIDAL:
-				value = EaseOutSineTween(t, b, c, d);
-				return value;
+				return EaseOutSineTween(t, b, c, d);
 			case Tween.EXPONENTIAL:
-				value = EaseOutExpoTween(t, b, c, d);
-				return value;
+				return EaseOutExpoTween(t, b, c, d);
 			case Tween.CIRCULAR:
-				value = EaseOutCircTween(t, b, c, d);
-				return value;
+				return EaseOutCircTween(t, b, c, d);
 			case Tween.ELASTIC:
-				value = EaseOutElasticTween(t, b, c, d);
-				return value;
+				return EaseOutElasticTween(t, b, c, d);
 			case Tween.BACK:
-				value = EaseOutBackTween(t, b, c, d);
-				return value;
+				return EaseOutBackTween(t, b, c, d);
 			case Tween.BOUNCE:
-				value = EaseOutBounceTween(t, b, c, d);
-				return value;
+				return EaseOutBounceTween(t, b, c, d);
 			}
 			
 			break;
@@ -88,41 +66,31 @@ public class Tweening : MonoBehaviour {
 			
 			switch (tween) {
 			case Tween.QUADRATIC:
-				value = EaseInOutQuadTween(t, b, c, d);
-				return value;
+				return EaseInOutQuadTween(t, b, c, d);
 			case Tween.CUBIC:
-				value = EaseInOutCubicTween(t, b, c, d);
-				return value;
+				return EaseInOutCubicTween(t, b, c, d);
 			case Tween.QUARTIC:
-				value = EaseInOutQuartTween(t, b, c, d);
-				return value;
+				return EaseInOutQuartTween(t, b, c, d);
 			case Tween.QUINTIC:
-				value = EaseInOutQuintTween(t, b, c, d);
-				return value;
+				return EaseInOutQuintTween(t, b, c, d);
 			case Tween.SINUISOIDAL:
-				value = EaseInOutSineTween(t, b, c, d);
-				return value;
+				return EaseInOutSineTween(t, b, c, d);
 			case Tween.EXPONENTIAL:
-				value = EaseInOutExpoTween(t, b, c, d);
-				return value;
+				return EaseInOutExpoTween(t, b, c, d);
 			case Tween.CIRCULAR:
-				value = EaseInOutCircTween(t, b, c, d);
-				return value;
+				return EaseInOutCircTween(t, b, c, d);
 			case Tween.ELASTIC:
-				value = EaseInOutElasticTween(t, b, c, d);
-				return value;
+				return EaseInOutElasticTween(t, b, c, d);
 			case Tween.BACK:
-				value = EaseInOutBackTween(t, b, c, d);
-				return value;
+				return EaseInOutBackTween(t, b, c, d);
 			case Tween.BOUNCE:
-				value = EaseInOutBounceTween(t, b, c, d);
-				return value;
+				return EaseInOutBounceTween(t, b, c, d);
 			}
 			
 			break;
 		}
 		
-		return value;
+		return 0f;
 	}
 	
 	public static Color TweenColor(float t, Color b, Color e, float d, Tween tween, Ease ease) {

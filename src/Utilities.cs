@@ -76,19 +76,19 @@ public class Utilities : MonoBehaviour {
 	#region Create
 
 	public static Transform CreateAsTransform(Transform toCreate, Vector3 position){
-		return Instantiate(toCreate, position, Quaternion.identity) as Transform;
+		return Instantiate(toCreate, position, Quaternion.identity);
 	}
 
 	public static Transform CreateAsTransform(Transform toCreate, Vector3 position, Quaternion rotation){
-		return Instantiate(toCreate, position, rotation) as Transform;
+		return Instantiate(toCreate, position, rotation);
 	}
 
 	public static GameObject Create(Transform toCreate, Vector3 position){
-		return (Instantiate(toCreate, position, Quaternion.identity) as Transform).gameObject;
+		return Instantiate(toCreate, position, Quaternion.identity).gameObject;
 	}
 
 	public static GameObject Create(Transform toCreate, Vector3 position, Quaternion rotation){
-		return (Instantiate(toCreate, position, rotation) as Transform).gameObject;
+		return Instantiate(toCreate, position, rotation).gameObject;
 	}
 
 	#endregion
@@ -149,16 +149,13 @@ public class Utilities : MonoBehaviour {
 	}
 
 	public static Vector3 GetWorldFingerPos(){
-		Vector3 screenPos = new Vector3(0, 5, 0) ;
 		// The z given to ScreenToWorldPoint is the distance from the camera, here 0.
-		screenPos = new Vector3 (Input.GetTouch (0).position.x, Input.GetTouch (0).position.y, 0);
+		Vector3 screenPos = new Vector3 (Input.GetTouch (0).position.x, Input.GetTouch (0).position.y, 0);
 		return Camera.main.ScreenToWorldPoint (screenPos);
 	}
 
 	public static Vector3 GetScreenFingerPos(){
-		Vector3 screenPos = maxVector;
-		screenPos = new Vector3 (Input.GetTouch (0).position.x, Input.GetTouch (0).position.y, 0);
-		return screenPos;
+		return new Vector3 (Input.GetTouch (0).position.x, Input.GetTouch (0).position.y, 0);
 	}
 
 	/// <summary>
@@ -166,10 +163,9 @@ public class Utilities : MonoBehaviour {
 	/// always 10.
 	/// </summary>
 	public static Vector3 GetWorldFingerPosInt(){
-		Vector3 screenPos = maxVector;
-		screenPos = new Vector3 (Input.GetTouch (0).position.x, Input.GetTouch (0).position.y, 0);
+		Vector3 screenPos = new Vector3 (Input.GetTouch (0).position.x, Input.GetTouch (0).position.y, 0);
 		screenPos = Camera.main.ScreenToWorldPoint(screenPos);
-		return new Vector3((float)Utilities.RoundToInt(screenPos.x), (float)Utilities.RoundToInt(screenPos.y), 10);
+		return new Vector3(Utilities.RoundToInt(screenPos.x), Utilities.RoundToInt(screenPos.y), 10);
 	}
 
 	public static  GameObject GetObjectAtFingerInput(){
@@ -288,8 +284,7 @@ public class Utilities : MonoBehaviour {
 	/// The matrix starts as all zeros, so readings are zero until CalibrateAccelerometer has run.
 	/// </summary>
 	public static Vector3 GetAccelerometer()	{
-		Vector3 accelerometer = calibrationMatrix.MultiplyVector (Input.acceleration);
-		return accelerometer;
+		return calibrationMatrix.MultiplyVector (Input.acceleration);
 	}
 
 	#endregion
