@@ -93,7 +93,7 @@ public class AnchorObject : NodeObject {
             time += Time.deltaTime;
 
             // Skips the score pivot updates when this is the end node.
-            if (nodeType != 3) //if it isnt the endNode
+            if (nodeType != Consts.EndObject) //if it isnt the endNode
             {
                 player.PercentageManager.SetScorePivot(player.transform.localScale);
                 player.PercentageManager.SetScorePosition(player.transform.position, player.transform.localScale);

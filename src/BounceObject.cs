@@ -84,7 +84,7 @@ public class BounceObject : NodeObject {
 				transform.localScale = Tweening.TweenVector(t, restScale, endSize, d1, Tween.BOUNCE, Ease.INOUT);
 			}
 			else {
-				reversedTime = t - 0.1f;
+				reversedTime = t - d1;
 				reversedTime = d2 - reversedTime;
 				transform.localScale = Tweening.TweenVector(reversedTime, restScale, endSize, d2, Tween.BOUNCE, Ease.IN);
 			}

@@ -142,7 +142,7 @@ public class EditLevelState : FSMState
             {
                 NodeObject nodeObject = GridManager.Instance.GetNodeObject(endPos);
                 List<GridEntity> gridEntities = GridManager.Instance.GetGridEntitiesAtPosition(endPos);
-                if (nodeObject != null && nodeObject.nodeType > 1)
+                if (nodeObject != null && nodeObject.nodeType > Consts.Background)
                 {
                     draggingExistingItem = true;
                     draggingGridEntity = false;
@@ -153,13 +153,13 @@ public class EditLevelState : FSMState
                     int nodeType = nodeObject.nodeType;
                     // Types 11 to 13 share type 10's shadow, and types above 14 share type 14's,
                     // so the cache key is the family.
-                    if (nodeType > 10 && nodeType < 14)
+                    if (nodeType > Consts.KeyObject && nodeType < Consts.KeyObject + Consts.NumberOfKeyTypes)
                     {
-                        nodeType = 10;
+                        nodeType = Consts.KeyObject;
                     }
-                    else if (nodeType > 14)
+                    else if (nodeType > Consts.BounceObject)
                     {
-                        nodeType = 14;
+                        nodeType = Consts.BounceObject;
                     }
                     // A shadow is created only the first time its family is needed, takes the
                     // selection material, and is reused afterwards.
@@ -167,19 +167,19 @@ public class EditLevelState : FSMState
                     {
                         switch (nodeType)
                         {
-                            case 14:
+                            case Consts.BounceObject:
                                 elm.shadows.Add(nodeType, BounceObject.GetRepresentation());
                                 elm.shadows[nodeType].GetComponent<MeshRenderer>().material = elm.dragSelectionTransform.GetComponent<MeshRenderer>().material;
                                 break;
-                            case 10:
+                            case Consts.KeyObject:
                                 elm.shadows.Add(nodeType, KeyObject.GetRepresentation());
                                 elm.shadows[nodeType].GetComponent<MeshRenderer>().material = elm.dragSelectionTransform.GetComponent<MeshRenderer>().material;
                                 break;
-                            case 2: //remapped, was 3
+                            case 2:
                                 elm.shadows.Add(nodeType, SwitchObject.GetRepresentation());
                                 elm.shadows[nodeType].GetComponent<MeshRenderer>().material = elm.dragSelectionTransform.GetComponent<MeshRenderer>().material;
                                 break;
-                            case 5:
+                            case Consts.CollectableObject:
                                 elm.shadows.Add(nodeType, CollectibleObject.GetRepresentation());
                                 elm.shadows[nodeType].GetComponent<MeshRenderer>().material = elm.dragSelectionTransform.GetComponent<MeshRenderer>().material;
                                 break;
@@ -275,11 +275,11 @@ public class EditLevelState : FSMState
                     {
                         // Dropping outside resets the node to type 1, except types 2 and 3, which
                         // stay.
-                        if (oldNodeObject.nodeType != 2 && oldNodeObject.nodeType != 3)
+                        if (oldNodeObject.nodeType != Consts.StartObject && oldNodeObject.nodeType != Consts.EndObject)
                         {
-                            oldNodeObject.OnNodeSelected(1);
+                            oldNodeObject.OnNodeSelected(Consts.Background);
                         }
-                        if (oldNodeObject.nodeType == 5)
+                        if (oldNodeObject.nodeType == Consts.CollectableObject)
                         {
                             // Shows how many of the three collectables remain; with 2 in the grid
                             // it shows 1.
@@ -295,7 +295,7 @@ public class EditLevelState : FSMState
                         oldNodeObject.OnNodeSelected(newNodeObject.nodeType);
                         newNodeObject.OnNodeSelected(tempType);
                         // The grid is reset whenever a type 2 or 3 node takes part in the swap.
-                        if (newNodeObject.nodeType == 2 || newNodeObject.nodeType == 3 || oldNodeObject.nodeType == 2 || oldNodeObject.nodeType == 3)
+                        if (newNodeObject.nodeType == Consts.StartObject || newNodeObject.nodeType == Consts.EndObject || oldNodeObject.nodeType == Consts.StartObject || oldNodeObject.nodeType == Consts.EndObject)
                         {
                             GridManager.GetInstance().ResetGrid();
                         }
@@ -316,12 +316,12 @@ public class EditLevelState : FSMState
                 if (endPos.x > 0 && endPos.x < 10 && endPos.y > 0 && endPos.y < 17 && !Utilities.IsPointerOverUIObject())
                 {
                     NodeObject nodeObject = GridManager.Instance.GetNodeObject(endPos);
-                    if (nodeObject.nodeType != 2 && nodeObject.nodeType != 3)
+                    if (nodeObject.nodeType != Consts.StartObject && nodeObject.nodeType != Consts.EndObject)
                     {
-                        if (!(toolFromGUI == 5 && nodeObject.nodeType == 5))
+                        if (!(toolFromGUI == Consts.CollectableObject && nodeObject.nodeType == Consts.CollectableObject))
                             nodeObject.OnNodeSelected(toolFromGUI);
                     }
-                    if (toolFromGUI == 5 && nodeObject.nodeType != 5)
+                    if (toolFromGUI == Consts.CollectableObject && nodeObject.nodeType != Consts.CollectableObject)
                     {
                         elm.collectableCounterText.text = (3 - GridManager.Instance.CollectableInGrid) + "";
                     }

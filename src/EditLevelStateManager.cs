@@ -133,23 +133,23 @@ public class EditLevelStateManager : StateManager
     public void OnDragFromGUI(int selectedTool)
     {
         // The collectable tool is refused once three collectables are in the grid.
-        if (selectedTool == 5 && GridManager.GetInstance().CollectableInGrid > 2) { return; }
+        if (selectedTool == Consts.CollectableObject && GridManager.GetInstance().CollectableInGrid > 2) { return; }
         ((EditLevelState)state).draggingFromGUI = true;
         ((EditLevelState)state).toolFromGUI = selectedTool;
         // Each tool gets its representation, shrunk to half size and parked at (1000,1000,1000)
         // until the first drag frame moves it under the finger.
         switch (selectedTool)
         {
-            case 14:
+            case Consts.BounceObject:
                 ((EditLevelState)state).itemToDrag = BounceObject.GetRepresentation();
                 break;
-            case 10:
+            case Consts.KeyObject:
                 ((EditLevelState)state).itemToDrag = KeyObject.GetRepresentation();
                 break;
-            case 2: //remapped
+            case 2:
                 ((EditLevelState)state).itemToDrag = SwitchObject.GetRepresentation();
                 break;
-            case 5:
+            case Consts.CollectableObject:
                 ((EditLevelState)state).itemToDrag = CollectibleObject.GetRepresentation();
                 break;
             default:

@@ -341,7 +341,7 @@ public class GridManager : MonoBehaviour {
 		// (angle up to 90 degrees), unless the cell is the end node.
 		float playerInfinityDist = 
 			GetNodeObject(nextSlotInDirection).dijkstraDist + distance
-			*((Vector2.Angle(dijkstraVector, vectorToPlayer) <= 90 && collidingNodeObject.nodeType != 3)?-1:1);
+			*((Vector2.Angle(dijkstraVector, vectorToPlayer) <= 90 && collidingNodeObject.nodeType != Consts.EndObject)?-1:1);
 		return (startInfinityDist - playerInfinityDist)/startInfinityDist * 100;
 	}
 

@@ -144,10 +144,10 @@ public class GridObject : MonoBehaviour {
 	public void SetActiveNodesTableItem(Vector2 index, int nodeType) {
 		// Only three collectables (type 5) are counted; a cell that already holds one is not counted
 		// again, and replacing one with another type lowers the count.
-		if(collectableInGrid < 3 && nodeType == 5 && activeNodesTable[(int)index.x + (int)index.y * 10] != 5) collectableInGrid ++;
+		if(collectableInGrid < 3 && nodeType == Consts.CollectableObject && activeNodesTable[(int)index.x + (int)index.y * 10] != Consts.CollectableObject) collectableInGrid ++;
 		// Indexes with a row stride of 10 while the grid is 11 wide, unlike GenerateGridObject's
 		// first write.
-		if(nodeType != 5 && activeNodesTable[(int)index.x + (int)index.y * 10] == 5) collectableInGrid --;
+		if(nodeType != Consts.CollectableObject && activeNodesTable[(int)index.x + (int)index.y * 10] == Consts.CollectableObject) collectableInGrid --;
 		activeNodesTable[(int)index.x + (int)index.y * 10] = nodeType;
 	}
 
@@ -175,14 +175,14 @@ public class GridObject : MonoBehaviour {
 
 		for(int j = 0; j < height; j++) {
 			for(int i = 0; i < width; i++) {
-				activeNodesTable[i + j * width] = 1;
+				activeNodesTable[i + j * width] = Consts.Background;
 				if(i == 0 || j == 0 || i == width - 1 || j == height -1) {
-					activeNodesTable[i + j * 10] = 0;
+					activeNodesTable[i + j * 10] = Consts.KillerObject;
 				}
 				if(i == (int)startPosition.x && j == (int)startPosition.y) {
-					activeNodesTable[i + j * 10] = 2;
+					activeNodesTable[i + j * 10] = Consts.StartObject;
 				} else if(i == (int)endPosition.x && j == (int)endPosition.y) {
-					activeNodesTable[i + j * 10] = 3;
+					activeNodesTable[i + j * 10] = Consts.EndObject;
 				}
 			}
 		}
@@ -209,13 +209,13 @@ public class GridObject : MonoBehaviour {
 
 		for(int j = 0; j < height; j++) {
 			for(int i = 0; i < width; i++) {
-				if(activeNodesTable[i + j * 10] == 5) {
+				if(activeNodesTable[i + j * 10] == Consts.CollectableObject) {
 					collectableInGrid ++;
 					// Past three, any further collectable is turned into a normal node and gets no
 					// index.
 					if(collectableInGrid > 3) {
-						activeNodesTable[i + j * 10] = 1;
-						nodeObjects[i,j] = NodeObject.GenerateNode(1, new Vector3(i, j, 0));
+						activeNodesTable[i + j * 10] = Consts.Background;
+						nodeObjects[i,j] = NodeObject.GenerateNode(Consts.Background, new Vector3(i, j, 0));
 						continue;
 					}
 					collectableIndexes.Add(new Vector2(i, j));
@@ -260,10 +260,10 @@ public class GridObject : MonoBehaviour {
 	public void AddGridEntity(Vector3 startPosition, Vector3 endPosition, int toolType) {
 		try {
 			switch(toolType) {
-				case 0: gridEntities.Add(SlowGridEntity.GenerateEncoding(startPosition, endPosition)); break;
-				case 1: gridEntities.Add(FastGridEntity.GenerateEncoding(startPosition, endPosition)); break;
-				case 2: gridEntities.Add(BlockGridEntity.GenerateEncoding(startPosition, endPosition)); break;
-				case 3: gridEntities.Add(LockGridEntity.GenerateEncoding(startPosition, endPosition)); break;
+				case (int)DragToolType.SLOWGRIDENTITY: gridEntities.Add(SlowGridEntity.GenerateEncoding(startPosition, endPosition)); break;
+				case (int)DragToolType.FASTGRIDENTITY: gridEntities.Add(FastGridEntity.GenerateEncoding(startPosition, endPosition)); break;
+				case (int)DragToolType.BLOCKGRIDENTITY: gridEntities.Add(BlockGridEntity.GenerateEncoding(startPosition, endPosition)); break;
+				case (int)DragToolType.LOCKGRIDENTITY: gridEntities.Add(LockGridEntity.GenerateEncoding(startPosition, endPosition)); break;
 			}
 		} catch(Exception e) {
 			Debug.LogError(e);

@@ -92,10 +92,10 @@ public class LockGridEntity : GridEntity {
 	/// </summary>
 	public override void ToggleEntity() {
 		switch(keyType) {
-			case 0: keyType = (keyType+ 1) % 4; break;
-			case 1: keyType = (keyType+ 1) % 4; break;
-			case 2: keyType = (keyType+ 1) % 4; break;
-			case 3: keyType = (keyType+ 1) % 4; break;
+			case 0: keyType = (keyType+ 1) % Consts.NumberOfKeyTypes; break;
+			case 1: keyType = (keyType+ 1) % Consts.NumberOfKeyTypes; break;
+			case 2: keyType = (keyType+ 1) % Consts.NumberOfKeyTypes; break;
+			case 3: keyType = (keyType+ 1) % Consts.NumberOfKeyTypes; break;
 		}
 		ChangeLockColor();
 		// The stored encoding is swapped for one holding the new keyType, so sharing or saving

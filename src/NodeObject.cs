@@ -34,7 +34,7 @@ public class NodeObject : MonoBehaviour {
 		temp.z = 1f;
 		transform.position = temp;
 		// Const mechanics setup
-		nodeType = 1; // NodeType is a constant (equal to 1), this is what is set initially
+		nodeType = Consts.Background; // NodeType is a constant (equal to 1), this is what is set initially
 		gameObject.AddComponent<ColorSelector>().key = "black";
 	}
 

@@ -299,14 +299,10 @@ public class TierData
 
 	public StoreButtonTypes storeItemButtonType;
 
-	/// <summary>
-	/// The numeric argument compares against the enum's underlying value, so reordering
-	/// StoreButtonTypes changes which field is shown.
-	/// </summary>
-	[ConditionalHide("storeItemButtonType", 1)]
+	[ConditionalHide("storeItemButtonType", (int)StoreButtonTypes.CREDITBUTTON)]
 	public Tier tier;
 
-	[ConditionalHide("storeItemButtonType", 0)]
+	[ConditionalHide("storeItemButtonType", (int)StoreButtonTypes.ADBUTTON)]
 	public string adToCall;
 }
 
