@@ -91,7 +91,7 @@ public static class Scenes
 		Add<EventSystem>(Go("EventSystem"));
 
 		// Managers. Creation order is Awake and Start order: GameManager, LivesManager,
-		// OptionManager and GridManager start first (job-map 2.6).
+		// OptionManager and GridManager start first.
 		var gm = Add<GameManager>(Go("GameManager"));
 		var livesGo = Go("LivesManager");
 		var lives = Add<LivesManager>(livesGo);

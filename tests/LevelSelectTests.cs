@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Level select (job 8) and tutorials (job 9), through the host's scene.
+// Level select and tutorials, through the host's scene.
 public class LevelSelectTests
 {
 	// Boots with saved progress: max unlocked and current level, and (level, cheat, asterisks) rows.

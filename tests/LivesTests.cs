@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 5 (die and revive) and job 12 (lives and refill), driven through the host's scene.
+// Dying and reviving, and lives and their refill, driven through the host's scene.
 public class DieAndReviveTests
 {
 	static string NewDir() => Path.Combine(Path.GetTempPath(), "tilt-lives-" + Path.GetRandomFileName());

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 2, 3, 4, 6 and 7: playing a level, its grid pieces, the win, pause and quit, recalibration.
+// Playing a level, its grid pieces, the win, pause and quit, recalibration.
 public class PlayTests
 {
 	static string NewDir() => Path.Combine(Path.GetTempPath(), "tilt-play-" + Path.GetRandomFileName());
